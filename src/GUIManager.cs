@@ -214,6 +214,12 @@ public class GUIManager : MonoBehaviour{
 				howToPlayButton.highlightedUVframe = new UVRect(550, 682, 251,37, tSize);
 				howToPlayButton.name = "HowToPlay";
 				howToPlayButton.action = PressMenuButton;
+				
+				//multiplayer
+				GUISpriteButton multiplayerButton = GUISpriteUI.instance.addSpriteButton(new Rect(Screen.width*0.5f-85, Screen.height*0.5f+180, 170, 37), 5, new UVRect(268,644,170,37,tSize));
+				multiplayerButton.highlightedUVframe = new UVRect(268, 682, 170,37, tSize);
+				multiplayerButton.name = "Multiplayer";
+				multiplayerButton.action = PressMenuButton;
 
 				
 				//build and kongregate user connected message
@@ -598,13 +604,13 @@ public class GUIManager : MonoBehaviour{
 				restartButton.action = PressPausedButton;
 				
 				//options
-				GUISpriteButton optionsButton = GUISpriteUI.instance.addSpriteButton(new Rect(Screen.width*0.5f-80, Screen.height*0.5f+70, 160, 37), 5, new UVRect(0,644,160,37,tSize));
+				optionsButton = GUISpriteUI.instance.addSpriteButton(new Rect(Screen.width*0.5f-80, Screen.height*0.5f+70, 160, 37), 5, new UVRect(0,644,160,37,tSize));
 				optionsButton.highlightedUVframe = new UVRect(0, 682, 160,37, tSize);
 				optionsButton.name = "Options";
 				optionsButton.action = PressPausedButton;
 				
 				//quit
-				GUISpriteButton quitButton = GUISpriteUI.instance.addSpriteButton(new Rect(Screen.width*0.5f-43, Screen.height*0.5f+130, 85, 38), 5, new UVRect(367,718,85,38,tSize));
+				quitButton = GUISpriteUI.instance.addSpriteButton(new Rect(Screen.width*0.5f-43, Screen.height*0.5f+130, 85, 38), 5, new UVRect(367,718,85,38,tSize));
 				quitButton.highlightedUVframe = new UVRect(367, 756, 85,38, tSize);
 				quitButton.name = "Quit";
 				quitButton.action = PressPausedButton;

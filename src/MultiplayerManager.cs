@@ -105,7 +105,7 @@ public class MultiplayerManager : MonoBehaviour {
 	
 	
 	
-	void HandleMessage(object sender, Message m) {
+	void HandleMessage(object sender, PlayerIOClient.Message m) {
 		Debug.Log(m);
 	}
 		

@@ -111,7 +111,7 @@ public class MultiplayerTest : MonoBehaviour {
 		
 		Debug.Log("Joined room!");
 		
-		newConnection.OnMessage += delegate(object sender, Message m ) {
+		newConnection.OnMessage += delegate(object sender, PlayerIOClient.Message m ) {
 			
 			Debug.Log("Message:" + m.Type);
 			

@@ -200,6 +200,7 @@ public class RocketLauncher : MonoBehaviour
 					}
 				}
 			}
+			if (InputManager.GetButtonDown (InputManager.ButtonAction.Special)) SwitchWeapon ();
 			float strafe = InputManager.GetAxis (InputManager.Axis.Horizontal);
 			float move = InputManager.GetAxis (InputManager.Axis.Vertical);
 			targetGuide.LookAt (PlayerData.Instance.mousePosTransform);

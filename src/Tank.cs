@@ -49,7 +49,7 @@ public class Tank : MonoBehaviour
 		
 		shells = shellCount;
 		
-		PlayerData.Instance.SetPlayerStarts(PlayerData.Vehicles.Tank, transform);
+		PlayerData.Instance.SetPlayerStarts((int)PlayerData.Vehicles.Tank, transform);
 	}
 	
 	public void RearmStart(Checkpoint checkpoint)
