@@ -38,7 +38,7 @@ namespace Host
 				var gn = C<Grenade>(grenade);
 				gn.damage = 10; gn.maxTorque = 5; gn.explosionForce = 20; gn.explosionRadius = 6;
 				var shell = Shot("Shell", 40, 15, 4, 25, 6);
-				var rocket = Shot("Rocket", 30, 15, 5, 25, 6);
+				var rocket = Shot("Rocket", 30, 8, 5, 12, 5);
 				var missile = Shot("Missile", 50, 12, 4, 20, 5);
 
 				var tree = O("Broken Tree");
@@ -84,7 +84,7 @@ namespace Host
 				Body(heli, 1, false, true).angularDrag = 3;
 				var hc = Clips(C<Helicopter>(heli));
 				hc.prop = Art("Prop", heli, 0, 2.4f, 0); hc.propBlur = Art("PropBlur", heli, 0, 2.5f, 0);
-				hc.missile = missile; hc.thrust = 12; hc.torque = 2; hc.gunFireDelay = 0.1f; hc.missileDelay = 0.6f; hc.cannonDamage = 1;
+				hc.missile = missile; hc.thrust = 12; hc.torque = 2; hc.gunFireDelay = 0.11f; hc.missileDelay = 0.55f; hc.cannonDamage = 1;
 				hc.rocketCount = 8; hc.cannonCount = 100; hc.maxHealth = 25; hc.healthRegain = 2; hc.rearmingTimeout = 0.3f;
 				hc.guns = new[] { Gun(O("Gun L", heli, -1.3f, 0.5f, 2)), Gun(O("Gun R", heli, 1.3f, 0.5f, 2)) };
 				hc.missiles = new[] { O("Missile L", heli, -1.5f, 0.8f, 1).transform, O("Missile R", heli, 1.5f, 0.8f, 1).transform };
@@ -110,7 +110,7 @@ namespace Host
 				gb.armAngles = new float[] { 30, 30, 30, 30, 30, 30 };
 				gb.heightsAbove = new float[] { 3, 3, 3.5f, 3.5f, 3, 3 };
 				gb.cannonCount = 60; gb.maxHealth = 40; gb.healthRegain = 2; gb.thrust = 8; gb.torque = 1.5f;
-				gb.gunFireDelay = 0.15f; gb.cannonDamage = 1; gb.rearmingTimeout = 0.3f;
+				gb.gunFireDelay = 0.14f; gb.cannonDamage = 1; gb.rearmingTimeout = 0.3f;
 				gb.engines = new[] { Art("Engine L", lifter, -2, 2, 0), Art("Engine R", lifter, 2, 2, 0) };
 				gb.grabberArms = new[] { Art("Arm L", lifter, -1, 0, 0), Art("Arm R", lifter, 1, 0, 0) };
 				gb.guns = new[] { Gun(O("Gun L", lifter, -1.8f, 0.5f, 3.2f)), Gun(O("Gun R", lifter, 1.8f, 0.5f, 3.2f)) };
@@ -135,7 +135,7 @@ namespace Host
 				ai.gunSource = Snd(O("Gun", drone));
 				ai.engines = new[] { Art("Engine L", drone, -1, 0.5f, 0).transform, Art("Engine R", drone, 1, 0.5f, 0).transform };
 				ai.gibs = gibs; ai.torque = 2; ai.thrust = 6; ai.health = 10; ai.attackRadius = 25; ai.retreatRadius = 8;
-				ai.shootTimeout = 0.3f; ai.cannonDamage = 0.5f;
+				ai.shootTimeout = 0.29f; ai.cannonDamage = 0.5f;
 				ai.guns = new[] { Gun(O("Gun L", drone, -1.5f, -0.3f, 1)), Gun(O("Gun R", drone, 1.5f, -0.3f, 1)) };
 				pf.aiDrone = drone;
 
@@ -165,11 +165,12 @@ namespace Host
 				port.tag = "Heliport";
 				C<Heliport>(port);
 				O("LandingSpot", port, 0, 0.2f, 0);
-				var turret = Scenery("Turret", 4, 2, 4, 2, false);
+				// The pivot is at gun height: the turret aims from it.
+				var turret = Scenery("Turret", 4, 2, 4, 2, false, -4);
 				Snd(turret);
 				var tu = Clips(C<Turret>(turret));
 				tu.health = 30; tu.weapon = rocket; tu.range = 40; tu.fireTimeout = 2.5f; tu.verticalAngleLimit = 30;
-				var hz = Art("Horizontal", turret, 0, 3.5f, 0);
+				var hz = Art("Horizontal", turret);
 				var vt = Art("Vertical", hz);
 				tu.horizontal = hz.transform; tu.vertical = vt.transform; tu.weaponTransform = O("WeaponPoint", vt, 0, 0, 1.6f).transform;
 				Breakable(turret, 30, fx.buildingExplosion);
@@ -307,7 +308,7 @@ namespace Host
 			var m = Clips(C<Man>(g));
 			m.playerControl = player; m.hip = hip.transform; m.muzzle = Gun(muzzle); m.ragdoll = ragdoll;
 			m.firingLayerMask = ~(1 << 2 | 1 << g.layer);
-			m.walkSpeed = 3; m.runSpeed = 6; m.bulletDamage = player ? 2 : 0.5f; m.maxHealth = 10;
+			m.walkSpeed = 3; m.runSpeed = 6; m.bulletDamage = player ? 2 : 0.15f; m.maxHealth = 10;
 			if (!player)
 			{
 				var ai = C<ManAI>(g);
@@ -335,11 +336,11 @@ namespace Host
 			return g;
 		}
 
-		static Transform[] Wheels(GameObject g, float x, float z)
+		static Transform[] Wheels(GameObject g, float x, float z, float y = 0.4f)
 		{
 			var t = new Transform[4];
 			string[] n = { "WheelFR", "WheelFL", "WheelBR", "WheelBL" };
-			for (int i = 0; i < 4; i++) t[i] = Art(n[i], g, i % 2 == 0 ? x : -x, 0.4f, i < 2 ? z : -z).transform;
+			for (int i = 0; i < 4; i++) t[i] = Art(n[i], g, i % 2 == 0 ? x : -x, y, i < 2 ? z : -z).transform;
 			return t;
 		}
 
@@ -359,10 +360,11 @@ namespace Host
 
 		static GameObject Tracked(string name, VT v, Object shell)
 		{
-			var g = Vehicle(name, v, 8, 3, 1.5f, 5, 1.1f);
+			// The pivot is at turret height, so the turret's aim from the pivot at the mouse point reaches the ground.
+			var g = Vehicle(name, v, 8, 3, 1.5f, 5, -0.8f);
 			Body(g, 0.3f);
 			var d = C<TankDrive>(g);
-			Transform[] w = Wheels(g, 1.3f, 1.8f);
+			Transform[] w = Wheels(g, 1.3f, 1.8f, -1.5f);
 			d.wheelFR = w[0]; d.wheelFL = w[1]; d.wheelBR = w[2]; d.wheelBL = w[3];
 			d.visibleWheels = new Transform[0];
 			d.tracks = Art("Tracks", g);
@@ -370,19 +372,19 @@ namespace Host
 			d.torque = 4; d.steerPower = 1; d.maxSpeed = 10; d.brakeTorque = 8; d.wheelDrive = JWheelType.All;
 			d.engineSource = Snd(O("EngineSound", g), Clip("engine"), true);
 			d.tiresSource = Snd(O("TiresSound", g), Clip("tracks"), true);
-			var barrel = Art("Barrel", Art("Turret", g, 0, 1.9f, 0), 0, 0, 0.5f);
+			var barrel = Art("Barrel", Art("Turret", g), 0, 0, 0.5f);
 			var c = C<TankCannon>(g);
 			c.shell = shell; c.turret = barrel.transform; c.shotPoint = O("ShotPoint", barrel, 0, 0, 3).transform;
 			return g;
 		}
 
-		static GameObject Scenery(string name, int id, float sx, float sy, float sz, bool trigger)
+		static GameObject Scenery(string name, int id, float sx, float sy, float sz, bool trigger, float bottom = 0)
 		{
 			var g = O(name);
 			if (trigger) g.layer = 2;
 			C<PrefabProperties>(g).prefabId = id;
-			Box(g, sx, sy, sz, sy / 2, trigger);
-			if (!trigger) Art("Body", g, 0, sy / 2, 0);
+			Box(g, sx, sy, sz, bottom + sy / 2, trigger);
+			if (!trigger) Art("Body", g, 0, bottom + sy / 2, 0);
 			return g;
 		}
 

@@ -12,7 +12,6 @@ namespace UnityEngine
 		public WrapMode wrapMode;
 		public int layer;
 		public float speed = 1;
-		internal Transform mixing;
 		float from, to, t0, fade;
 
 		public float weight
@@ -20,7 +19,7 @@ namespace UnityEngine
 			get { float k = fade > 0 ? (Time.time - t0) / fade : 1; return k >= 1 ? to : from + (to - from) * k; }
 			set { from = to = value; fade = 0; }
 		}
-		public void AddMixingTransform(Transform mix, bool recursive = true) { mixing = mix; }
+		public void AddMixingTransform(Transform mix, bool recursive = true) { }
 		internal void Fade(float target, float length)
 		{
 			if (target == to) return;
@@ -30,7 +29,7 @@ namespace UnityEngine
 
 	public class Animation : Behaviour
 	{
-		Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
+		internal Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
 
 		public AnimationState this[string name] { get { AnimationState s; states.TryGetValue(name, out s); return s; } }
 		public void AddClip(AnimationClip clip, string newName) { states[newName] = new AnimationState(); }

@@ -1,7 +1,7 @@
 // Stand-in for UnityEngine's Camera: Camera.main by the MainCamera tag, perspective rays from the pose, field of view and screen aspect.
 namespace UnityEngine
 {
-	public enum RenderingPath { UsePlayerSettings = -1, VertexLit = 0, Forward = 1, DeferredLighting = 2 }
+	public enum RenderingPath { UsePlayerSettings = -1, Forward = 1, DeferredLighting = 2 }
 
 	public class Camera : Behaviour
 	{

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public struct JointSpring { public float spring, damper, targetPosition; }
+	public struct JointSpring { public float spring, damper; }
 	public struct WheelFrictionCurve { public float stiffness; }
 	public struct WheelHit { public Vector3 point, normal; public float force; public Collider collider; }
 
@@ -35,6 +35,8 @@ namespace UnityEngine
 			}
 		}
 
+		[System.NonSerialized] internal int stamp;
+		internal bool live;
 		internal bool Live { get { return !dead && enabled && gameObject.act && !gameObject.asset; } }
 		internal virtual void Build() { }
 
@@ -47,16 +49,18 @@ namespace UnityEngine
 			c = t.TransformPoint(center);
 			ax = q * Vector3.right; ay = q * Vector3.up; az = q * Vector3.forward;
 			h = new Vector3(Mathf.Abs(s.x), Mathf.Abs(s.y), Mathf.Abs(s.z));
-			Vector3 e = Vector3.zero;
-			for (int i = 0; i < 3; i++) e[i] = Mathf.Abs(ax[i]) * h.x + Mathf.Abs(ay[i]) * h.y + Mathf.Abs(az[i]) * h.z;
+			Vector3 e = new Vector3(Mathf.Abs(ax.x) * h.x + Mathf.Abs(ay.x) * h.y + Mathf.Abs(az.x) * h.z,
+				Mathf.Abs(ax.y) * h.x + Mathf.Abs(ay.y) * h.y + Mathf.Abs(az.y) * h.z, Mathf.Abs(ax.z) * h.x + Mathf.Abs(ay.z) * h.y + Mathf.Abs(az.z) * h.z);
 			min = c - e; max = c + e;
 		}
 
 		protected void Capsule(Vector3 p, Vector3 q, float radius)
 		{
 			kind = 1;
-			a = transform.TransformPoint(p); b = transform.TransformPoint(q); r = radius;
-			for (int i = 0; i < 3; i++) { min[i] = Mathf.Min(a[i], b[i]) - r; max[i] = Mathf.Max(a[i], b[i]) + r; }
+			a = transform.TransformPoint(p); b = p == q ? a : transform.TransformPoint(q); r = radius;
+			Vector3 e = new Vector3(r, r, r);
+			min = new Vector3(Mathf.Min(a.x, b.x), Mathf.Min(a.y, b.y), Mathf.Min(a.z, b.z)) - e;
+			max = new Vector3(Mathf.Max(a.x, b.x), Mathf.Max(a.y, b.y), Mathf.Max(a.z, b.z)) + e;
 		}
 
 		protected float MaxScale(int skip)

@@ -12,7 +12,6 @@ namespace UnityEngine
 		public override string name { get { return gameObject.nm; } set { gameObject.nm = value; } }
 		public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
 
-		public Component GetComponent(Type type) { return gameObject.GetComponent(type); }
 		public T GetComponent<T>() where T : Component { return gameObject.GetComponent<T>(); }
 		public T GetComponentInChildren<T>() where T : Component { return gameObject.GetComponentInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>() where T : Component { return gameObject.GetComponentsInChildren<T>(); }
@@ -45,12 +44,11 @@ namespace UnityEngine
 		internal TypeInfo info { get { return ti ?? (ti = Engine.Info(GetType())); } }
 
 		public Coroutine StartCoroutine(IEnumerator routine) { return Engine.Start(this, routine); }
-		public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
-		public Coroutine StartCoroutine(string methodName, object value)
+		public Coroutine StartCoroutine(string methodName)
 		{
 			MethodInfo m = Engine.Info(GetType()).Find(methodName);
 			if (m == null) { Engine.Error("Coroutine '" + methodName + "' couldn't be started!"); return null; }
-			return StartCoroutine((IEnumerator)Engine.Call(this, m, m.GetParameters().Length == 0 ? null : new[] { value }));
+			return StartCoroutine((IEnumerator)Engine.Call(this, m, null));
 		}
 
 		public static void print(object message) { Debug.Log(message); }

@@ -25,13 +25,17 @@ namespace UnityEngine
 		static readonly HashSet<long> ignored = new HashSet<long>();
 		static Dictionary<long, Collider[]> touching = new Dictionary<long, Collider[]>();
 		static readonly List<Collider> live = new List<Collider>();
-		static bool built;
+		static int stamp;
+		static float stampTime = -1;
 
 		internal static void ResetState()
 		{
 			ignored.Clear();
 			touching.Clear();
+			Collider.all.Clear();
+			Rigidbody.all.Clear();
 			Terrain.active = null;
+			stampTime = -1;
 			AudioListener.volume = 1;
 		}
 
@@ -68,21 +72,27 @@ namespace UnityEngine
 			var l = new List<Collider>();
 			foreach (Collider k in Candidates())
 			{
-				if ((layerMask & 1 << k.gameObject.layer) == 0) continue;
-				if (!built) k.Build();
+				if (!Fresh(k) || (layerMask & 1 << k.gameObject.layer) == 0) continue;
 				if (!Near(k.min, k.max, position, position, radius)) continue;
 				if (k.kind == 2 ? k.terrain && Over(k, position) && position.y - radius <= k.terrain.Height(position.x, position.z) : Dist(k, position) <= radius) l.Add(k);
 			}
 			return l.ToArray();
 		}
 
+		// Shapes are rebuilt once per physics step and once per frame for the queries made in it.
 		static List<Collider> Candidates()
 		{
-			if (built) return live;
-			Collider.all.RemoveAll(k => k.dead);
-			var l = new List<Collider>();
-			foreach (Collider k in Collider.all) if (k.Live) l.Add(k);
-			return l;
+			if (Time.time != stampTime) { stamp++; stampTime = Time.time; }
+			return Collider.all;
+		}
+		static bool Fresh(Collider k)
+		{
+			if (k.stamp != stamp)
+			{
+				k.stamp = stamp;
+				if (k.live = k.Live) k.Build();
+			}
+			return k.live && !k.dead;
 		}
 
 		// A ray (radius 0) or swept sphere; a shape holding the start is not hit, as in Unity. With skip set (a wheel's
@@ -94,10 +104,10 @@ namespace UnityEngine
 			if (d == Vector3.zero) return false;
 			mask &= ~IgnoreRaycast;
 			bool got = false;
+			Vector3 e = o + d * Mathf.Min(maxD, 1e5f), lo = new Vector3(Mathf.Min(o.x, e.x), Mathf.Min(o.y, e.y), Mathf.Min(o.z, e.z)), hi = new Vector3(Mathf.Max(o.x, e.x), Mathf.Max(o.y, e.y), Mathf.Max(o.z, e.z));
 			foreach (Collider k in Candidates())
 			{
-				if ((mask & 1 << k.gameObject.layer) == 0 || skip != null && (k.isTrigger || k.body == skip)) continue;
-				if (!built) k.Build();
+				if (!Fresh(k) || !Near(k.min, k.max, lo, hi, rad) || (mask & 1 << k.gameObject.layer) == 0 || skip != null && (k.isTrigger || k.body == skip)) continue;
 				RaycastHit h;
 				if (!Hit(k, o, d, rad, got ? best.distance : maxD, out h)) continue;
 				if (all != null) all.Add(h);
@@ -147,19 +157,19 @@ namespace UnityEngine
 			float step = flat > 1e-4f ? Mathf.Max(cell * 0.5f / flat, 1e-3f) : t1 - t0 + 1;
 			System.Func<float, float> f = t => { Vector3 p = o + d * t; return p.y - rad - tr.Height(p.x, p.z); };
 			if (f(t0) < 0) return false;
-			for (float ta = t0; ta < t1;)
+			int n = System.Math.Min(Mathf.CeilToInt((t1 - t0) / step), 4096);
+			for (int i = 1; i <= n; i++)
 			{
-				float tb = Mathf.Min(ta + step, t1);
+				float ta = t0 + (t1 - t0) * (i - 1) / n, tb = t0 + (t1 - t0) * i / n;
 				if (f(tb) <= 0)
 				{
-					for (int i = 0; i < 24; i++) { float m = (ta + tb) * 0.5f; if (f(m) <= 0) tb = m; else ta = m; }
+					for (int b = 0; b < 24; b++) { float m = (ta + tb) * 0.5f; if (f(m) <= 0) tb = m; else ta = m; }
 					Vector3 p = o + d * tb;
 					h.normal = tr.Normal(p.x, p.z);
 					h.point = new Vector3(p.x, tr.Height(p.x, p.z), p.z);
 					h.distance = tb;
 					return true;
 				}
-				ta = tb;
 			}
 			return false;
 		}
@@ -212,8 +222,7 @@ namespace UnityEngine
 
 		static bool Near(Vector3 amin, Vector3 amax, Vector3 bmin, Vector3 bmax, float pad)
 		{
-			for (int i = 0; i < 3; i++) if (amin[i] > bmax[i] + pad || bmin[i] > amax[i] + pad) return false;
-			return true;
+			return amin.x <= bmax.x + pad && bmin.x <= amax.x + pad && amin.y <= bmax.y + pad && bmin.y <= amax.y + pad && amin.z <= bmax.z + pad && bmin.z <= amax.z + pad;
 		}
 
 		static bool Over(Collider k, Vector3 p) { return p.x >= k.min.x && p.x <= k.max.x && p.z >= k.min.z && p.z <= k.max.z; }
@@ -279,22 +288,18 @@ namespace UnityEngine
 			live.Clear();
 			var grounds = new List<Collider>();
 			foreach (Rigidbody rb in Rigidbody.all) rb.cols.Clear();
+			stamp++;
+			stampTime = Time.time;
 			foreach (Collider k in Collider.all)
 			{
-				if (!k.Live) continue;
-				k.Build();
+				if (!Fresh(k)) continue;
 				live.Add(k);
 				if (k.kind == 2 && k.terrain) grounds.Add(k);
 				if ((k.body = k.attachedRigidbody) != null) k.body.cols.Add(k);
 			}
-			built = true;
-			try
-			{
-				foreach (Rigidbody rb in Rigidbody.all)
-					if (!rb.gameObject.asset && rb.gameObject.act) Move(rb, dt, grounds);
-				Contacts();
-			}
-			finally { built = false; }
+			foreach (Rigidbody rb in Rigidbody.all)
+				if (!rb.gameObject.asset && rb.gameObject.act) Move(rb, dt, grounds);
+			Contacts();
 		}
 
 		static void Move(Rigidbody rb, float dt, List<Collider> grounds)
@@ -392,16 +397,16 @@ namespace UnityEngine
 		static void Contacts()
 		{
 			var now = new Dictionary<long, Collider[]>();
+			live.Sort((p, q) => p.min.x.CompareTo(q.min.x));
 			for (int i = 0; i < live.Count; i++)
 			{
 				Collider x = live[i];
-				if (x.body == null) continue;
-				for (int j = 0; j < live.Count; j++)
+				for (int j = i + 1; j < live.Count && live[j].min.x <= x.max.x + 0.02f; j++)
 				{
 					Collider y = live[j];
-					if (y.body != null && j <= i || x.body == y.body || !Near(x.min, x.max, y.min, y.max, 0.02f)) continue;
+					if (x.body == y.body || !Near(x.min, x.max, y.min, y.max, 0.02f)) continue;
 					bool trig = x.isTrigger || y.isTrigger;
-					if (!trig && x.body.isKinematic && (y.body == null || y.body.isKinematic)) continue;
+					if (!trig && (x.body == null || x.body.isKinematic) && (y.body == null || y.body.isKinematic)) continue;
 					long key = Key(x, y);
 					if (!ignored.Contains(key) && Overlap(x, y)) now[key] = new[] { x, y, trig ? x : null };
 				}

@@ -11,8 +11,8 @@ namespace UnityEngine
 		public int prototypeIndex;
 	}
 
-	public class TreePrototype { public GameObject prefab; }
-	public class SplatPrototype { public Texture2D texture; }
+	public class TreePrototype { }
+	public class SplatPrototype { }
 
 	public class TerrainData : Object
 	{
