@@ -37,6 +37,7 @@ namespace Host
 			TextWriter old = Engine.Out;
 			Engine.Out = w;
 			try { Do(command.Trim(), w); }
+			catch (System.Exception e) when (e is System.FormatException || e is System.IndexOutOfRangeException) { w.WriteLine("bad command: " + command); }
 			finally { Engine.Out = old; }
 			return w.ToString();
 		}
@@ -46,6 +47,13 @@ namespace Host
 		static float F(string s) { return float.Parse(s, inv); }
 
 		static void Mouse(float x, float y) { Input.SetMouse(new Vector3(x, Screen.height - y, 0)); }
+
+		// Mouse0 and Mouse1 are the mouse buttons themselves (a slider drag), any other name a virtual button.
+		static void Hold(string b, bool down)
+		{
+			if (b.StartsWith("Mouse")) Input.SetMouseButton(int.Parse(b.Substring(5)), down);
+			else Input.SetButton(b, down);
+		}
 
 		static void Do(string c, TextWriter w)
 		{
@@ -67,11 +75,11 @@ namespace Host
 					Input.SetMouseButton(0, true); Engine.Frame();
 					Input.SetMouseButton(0, false); Engine.Frame();
 					break;
-				case "hold": Input.SetButton(a[1], true); break;
-				case "release": Input.SetButton(a[1], false); break;
+				case "hold": Hold(a[1], true); break;
+				case "release": Hold(a[1], false); break;
 				case "press":
-					Input.SetButton(a[1], true); Engine.Frame();
-					Input.SetButton(a[1], false); Engine.Frame();
+					Hold(a[1], true); Engine.Frame();
+					Hold(a[1], false); Engine.Frame();
 					break;
 				case "axis": Input.SetAxis(a[1], F(a[2])); break;
 				case "type": Input.AddText(rest); Engine.Frame(); break;

@@ -13,6 +13,7 @@ public class TerrainTreeManager : MonoBehaviour {
 	private TreeInstance[] trees;
 	private float[] treeHealths;
 	private float oneOverTSize;
+	private float hitDistance;
 	
 	private void Awake() {
 		instance = this;
@@ -20,7 +21,6 @@ public class TerrainTreeManager : MonoBehaviour {
 	
 	/// <summary>
 	/// Works on a copy of the tree list, so edits to it are written back only when a tree breaks.
-	/// Call this once: distance is divided by the terrain width on every call.
 	/// </summary>
 	public void SetTrees(TreeInstance[] trees) {
 		this.trees = (TreeInstance[])trees.Clone();
@@ -35,7 +35,7 @@ public class TerrainTreeManager : MonoBehaviour {
 		// distance are scaled the same way. For example, a width of 500 turns distance 1 into
 		// 0.002.
 		oneOverTSize = 1/Terrain.activeTerrain.terrainData.size.x;
-		distance /= Terrain.activeTerrain.terrainData.size.x;
+		hitDistance = distance / Terrain.activeTerrain.terrainData.size.x;
 	}
 	
 	/// <summary>
@@ -52,8 +52,8 @@ public class TerrainTreeManager : MonoBehaviour {
 			if (treeHealths[t] > 0) {
 				// destructibleTrees must have an entry for every tree prototype index.
 				if (destructibleTrees[trees[t].prototypeIndex]) {
-					if (Mathf.Abs(position.x - trees[t].position.x) < distance) {
-						if (Mathf.Abs(position.z - trees[t].position.z) < distance) {
+					if (Mathf.Abs(position.x - trees[t].position.x) < hitDistance) {
+						if (Mathf.Abs(position.z - trees[t].position.z) < hitDistance) {
 							treeHealths[t] -= damage;
 							
 							if (treeHealths[t] <= 0) {

@@ -408,7 +408,10 @@ namespace UnityEngine
 					bool trig = x.isTrigger || y.isTrigger;
 					if (!trig && (x.body == null || x.body.isKinematic) && (y.body == null || y.body.isKinematic)) continue;
 					long key = Key(x, y);
-					if (!ignored.Contains(key) && Overlap(x, y)) now[key] = new[] { x, y, trig ? x : null };
+					if (ignored.Contains(key) || !Overlap(x, y)) continue;
+					// As in Unity, a collision is reported once for each pair of bodies, however many of their colliders touch.
+					if (!trig) key = ~Key(x.body ? x.body.cols[0] : x, y.body ? y.body.cols[0] : y);
+					if (!now.ContainsKey(key)) now[key] = new[] { x, y, trig ? x : null };
 				}
 			}
 			var events = new List<Collider[]>();
