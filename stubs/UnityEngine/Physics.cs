@@ -397,6 +397,8 @@ namespace UnityEngine
 		static void Contacts()
 		{
 			var now = new Dictionary<long, Collider[]>();
+			// Wheels only probe the ground below them, as in Unity: they touch and trigger nothing.
+			live.RemoveAll(k => k is WheelCollider);
 			live.Sort((p, q) => p.min.x.CompareTo(q.min.x));
 			for (int i = 0; i < live.Count; i++)
 			{

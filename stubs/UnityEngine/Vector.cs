@@ -56,7 +56,7 @@ namespace UnityEngine
 				if (Dot(a, b) > 0) return Lerp(a, b, t);
 				axis = Cross(a, Mathf.Abs(a.x) < 0.9f * ma ? right : up);
 			}
-			return Quaternion.AngleAxis(Angle(a, b) * t, axis) * (a / ma) * Mathf.Lerp(ma, mb, t);
+			return Quaternion.AngleAxis((float)(System.Math.Atan2(Cross(a, b).magnitude, Dot(a, b)) * 180 / System.Math.PI) * t, axis) * (a / ma) * Mathf.Lerp(ma, mb, t);
 		}
 		public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
 		public static Vector3 operator -(Vector3 a, Vector3 b) { return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z); }

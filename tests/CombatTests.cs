@@ -1,0 +1,234 @@
+// Jobs 11, 12, 14, 15: the MSV, the lifter, the enemies and what breaks, played on level 0.
+using System.Linq;
+using System.Reflection;
+using Host;
+using UnityEngine;
+using Xunit;
+
+// Level 0 started with its tutorial box clicked away, and the player's ways into vehicles and fights.
+public abstract class PlayTest : SceneTest
+{
+	protected void Play()
+	{
+		StartLevel(0);
+		Dismiss();
+	}
+
+	// The first play's tutorial box pauses the game until a click.
+	protected void Dismiss()
+	{
+		Until(() => MessageManager.Instance.tutorialOn, 5);
+		Run("click 480 300");
+	}
+
+	protected static GameObject G(string name) { return GameObject.Find(name + "(Clone)"); }
+
+	protected static T[] All<T>() where T : Object { return Object.FindObjectsOfType(typeof(T)).Cast<T>().ToArray(); }
+
+	protected static Transform Active { get { return PlayerData.Instance.activePlayerTransform; } }
+
+	// The HUD text a player reads (ammoText, healthText, ammoName ...).
+	protected static string Hud(string field)
+	{
+		return ((GUIText)typeof(GUIManager).GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(GUIManager.Instance)).text;
+	}
+
+	protected static int Ammo { get { return int.Parse(Hud("ammoText")); } }
+
+	// The trooper walks up to the vehicle and presses E.
+	protected Transform Enter(string name)
+	{
+		Transform v = G(name).transform;
+		Active.position = v.position + v.right * 1.2f;
+		Run("wait 0.2", "press EnterVehicle", "wait 0.2");
+		Assert.Equal(v, Active);
+		return v;
+	}
+
+	// Steers the active vehicle with the axes until it is within r of the point (or until says so).
+	protected void Steer(Vector3 to, float r, System.Func<bool> until = null, float secs = 30)
+	{
+		Transform t = Active;
+		for (int i = 0; i < secs * 60; i++)
+		{
+			Vector3 d = to - t.position;
+			d.y = 0;
+			if (d.magnitude < r || until != null && until()) break;
+			float a = Vector3.Angle(t.forward, d) * Mathf.Sign(Vector3.Cross(t.forward, d).y);
+			Input.SetAxis("Horizontal", Mathf.Clamp(a / 20, -1, 1));
+			Input.SetAxis("Vertical", Mathf.Abs(a) < 30 ? Mathf.Clamp(d.magnitude / 10, 0.3f, 1) : 0);
+			Game.Frames(1);
+		}
+		Run("axis Horizontal 0", "axis Vertical 0");
+	}
+
+	protected static void Until(System.Func<bool> done, float secs)
+	{
+		for (int i = 0; i < secs * 60 && !done(); i++) Game.Frames(1);
+	}
+
+	// A tank shell fired from one point at another, as TankCannon fires it.
+	protected static void Shoot(Vector3 from, Vector3 at)
+	{
+		Object.Instantiate(G("Tank").GetComponent<TankCannon>().shell, from, Quaternion.LookRotation(at - from));
+	}
+}
+
+public class CombatTests : PlayTest
+{
+	[Fact] // Job 11: the MSV drives, fires rockets, Special switches to land mines and Fire1 drops one.
+	public void MsvDrivesFiresRocketsAndDropsMines()
+	{
+		Play();
+		Transform msv = Enter("MSV");
+		Assert.Equal("Rockets", Hud("ammoName"));
+		float z = msv.position.z;
+		Run("axis Vertical 1", "wait 2", "axis Vertical 0", "wait 2");
+		Assert.True(msv.position.z > z + 5);
+		Run("press Fire1");
+		Assert.Equal(11, Ammo);
+		Assert.Single(All<Projectile>());
+		Run("press Special");
+		Assert.Equal("Land Mine", Hud("ammoName"));
+		Assert.Equal(5, Ammo);
+		Run("press Fire1");
+		LandMine mine = All<LandMine>().Single(m => m.team == 1);
+		Assert.True((mine.transform.position - msv.position).magnitude < 1);
+	}
+
+	[Fact] // Job 12: the lifter takes off, fires, grabs the jeep below, carries and drops it, lands on the heliport.
+	public void LifterCarriesJeepAndLandsOnHeliport()
+	{
+		Play();
+		Transform lifter = Enter("Lifter");
+		float y = lifter.position.y;
+		Run("axis Vertical 1", "wait 0.1", "axis Vertical 0", "wait 10");
+		Assert.True(lifter.position.y > y + 5);
+		Run("hold Fire1", "wait 1", "release Fire1");
+		Assert.True(Ammo < 60);
+		Transform jeep = G("Jeep").transform;
+		Vector3 p = jeep.position;
+		lifter.position = p + Vector3.up * 8;
+		Run("wait 0.2", "press Special", "wait 4");
+		Assert.Equal(lifter, jeep.parent);
+		Assert.True(jeep.position.y > p.y + 3);
+		Run("axis Vertical 1", "wait 2", "axis Vertical 0");
+		Assert.True(jeep.position.z > p.z + 5);
+		Run("press Special", "wait 3");
+		Assert.Null(jeep.parent);
+		Assert.True(jeep.position.y < p.y + 0.5f);
+		Heliport port = G("Heliport").GetComponent<Heliport>();
+		Steer(port.transform.position, 3);
+		Run("wait 12");
+		Assert.Equal(lifter, port.occupiedBy);
+		Assert.True((lifter.position - port.transform.FindChild("LandingSpot").position).magnitude < 0.5f);
+		Assert.Equal(100, lifter.GetComponent<FuelTank>().fuel);
+	}
+
+	[Fact] // Job 14: barracks soldiers patrol, attack a player within reach and run from one too close.
+	public void SoldiersPatrolAttackAndEvade()
+	{
+		Play();
+		ManAI s = All<ManAI>().First();
+		Vector3 p = s.transform.position;
+		Run("wait 1");
+		Assert.Equal(ManAI.AIState.Patrol, s.state);
+		Assert.True((s.transform.position - p).magnitude > 0.5f);
+		Active.position = s.transform.position + new Vector3(0, 0.5f, -15);
+		Run("wait 1");
+		Assert.Equal(ManAI.AIState.Attack, s.state);
+		Assert.True(int.Parse(Hud("healthText")) < 100);
+		Active.position = s.transform.position + new Vector3(0, 0, -2.5f);
+		Run("wait 0.2");
+		Assert.Equal(ManAI.AIState.Evade, s.state);
+		Run("wait 0.2");
+		Assert.True((s.transform.position - Active.position).magnitude > 3);
+	}
+
+	[Fact] // Job 14: a drone leaves the enemy base after the level's time, hovers, chases the player and shoots.
+	public void DroneHoversChasesAndShoots()
+	{
+		Play();
+		PlayerData.Instance.droneSpawnTimes[0] = 7;
+		Active.position = new Vector3(215, 4, 425);
+		Run("wait 0.5");
+		Assert.Empty(All<DroneAI>());
+		Run("wait 1");
+		Transform d = All<DroneAI>().Single().transform;
+		float dist = (d.position - Active.position).magnitude;
+		Run("wait 4");
+		Assert.InRange(d.position.y - Active.position.y, 6, 10);
+		Assert.True((d.position - Active.position).magnitude < dist - 5);
+		Until(() => (d.position - Active.position).magnitude < 25, 5);
+		Run("wait 1.5");
+		Assert.True(int.Parse(Hud("healthText")) < 100);
+	}
+
+	[Fact] // Job 14: the turret sweeps while the player is far and turns to fire at a player in range.
+	public void TurretSweepsThenFires()
+	{
+		Play();
+		Turret t = All<Turret>().Single();
+		float yaw = t.horizontal.eulerAngles.y;
+		Run("wait 1");
+		Assert.InRange((t.horizontal.eulerAngles.y - yaw + 360) % 360, 9, 11);
+		Active.position = t.transform.position + new Vector3(-30, 1, 0);
+		Run("wait 3");
+		Assert.InRange(t.horizontal.eulerAngles.y, 265, 275);
+		Assert.NotEmpty(All<Projectile>());
+	}
+
+	[Fact] // Job 15: shells break the building and a tree, an enemy mine kills the trooper.
+	public void MinesBuildingsAndTreesBreak()
+	{
+		Play();
+		Vector3 b = G("Building").transform.position;
+		for (int i = 0; i < 3; i++) Shoot(b + new Vector3(-20, 3 + i, 0), b + Vector3.up * (3 + i));
+		Run("wait 1");
+		Assert.Null(G("Building"));
+		Assert.NotNull(G("Scorch"));
+		Vector3 at = Vector3.Scale(Terrain.activeTerrain.terrainData.treeInstances[0].position, new Vector3(500, 0, 500));
+		for (int i = 0; i < 2; i++) Shoot(at + Vector3.up * (30 + i), at);
+		Run("wait 1");
+		Assert.NotNull(G("Broken Tree"));
+		Assert.Equal(Vector3.zero, Terrain.activeTerrain.terrainData.treeInstances[0].position);
+		Transform mine = All<LandMine>().Single().transform;
+		Active.position = mine.position + new Vector3(0, 0, 3);
+		Run("axis Vertical -1", "wait 1", "axis Vertical 0");
+		Assert.Empty(All<LandMine>());
+		Assert.True(Active == null);
+		Assert.NotNull(G("Player Ragdoll"));
+	}
+
+	[Fact] // Job 15: a destroyed checkpoint and fuel depot stop rearming and refuelling the vehicle inside.
+	public void DestroyedCheckpointAndDepotStopServing()
+	{
+		Play();
+		Enter("MSV");
+		for (int i = 0; i < 4; i++) Run("press Fire1", "wait 1");
+		Assert.Equal(8, Ammo);
+		Steer(G("Checkpoint").transform.position, 2);
+		Until(() => Ammo > 8, 1);
+		Assert.Equal(9, Ammo);
+		Transform soldier = All<ManAI>().First().transform;
+		Vector3 s = soldier.position;
+		soldier.position = Active.position + Vector3.right * 2;
+		Run("wait 0.1");
+		soldier.position = s;
+		Run("wait 0.1");
+		int ammo = Ammo;
+		G("Checkpoint").SendMessage("Hit", 40f);
+		Run("wait 2");
+		Assert.Null(G("Checkpoint"));
+		Assert.Equal(ammo, Ammo);
+		FuelTank tank = Active.GetComponent<FuelTank>();
+		float fuel = tank.fuel;
+		Steer(G("FuelDepot").transform.position, 0.5f, () => { bool up = tank.fuel > fuel; fuel = tank.fuel; return up; });
+		G("FuelDepot").SendMessage("Hit", 40f);
+		fuel = tank.fuel;
+		Run("wait 1");
+		Assert.Null(G("FuelDepot"));
+		Assert.True(fuel < 99);
+		Assert.Equal(fuel, tank.fuel);
+	}
+}
