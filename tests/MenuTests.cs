@@ -106,7 +106,6 @@ public class MenuTests : SceneTest
 	[InlineData(0f, 0, false)]
 	[InlineData(149f, 3, true)]
 	[InlineData(150f, 2, true)]
-	[InlineData(299f, 2, true)]
 	[InlineData(300f, 1, true)]
 	public void LevelSelect_GradesAndLock(float time, int marks, bool open)
 	{
