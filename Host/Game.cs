@@ -1,4 +1,5 @@
 // Stand-in for the Unity player: builds a scene, runs the frame loop, reads the player's commands and prints the screen as text.
+using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using UnityEngine;
@@ -48,10 +49,13 @@ namespace Host
 
 		static void Mouse(float x, float y) { Input.SetMouse(new Vector3(x, Screen.height - y, 0)); }
 
-		// Mouse0 and Mouse1 are the mouse buttons themselves (a slider drag), any other name a virtual button.
+		// Mouse0 and Mouse1 are the mouse buttons themselves (a slider drag), a KeyCode name (JoystickButton9) a key,
+		// any other name a virtual button.
 		static void Hold(string b, bool down)
 		{
+			KeyCode k;
 			if (b.StartsWith("Mouse")) Input.SetMouseButton(int.Parse(b.Substring(5)), down);
+			else if (System.Enum.TryParse(b, out k)) Input.SetKey(k, down);
 			else Input.SetButton(b, down);
 		}
 
@@ -91,7 +95,9 @@ namespace Host
 					break;
 				case "screen": Print(w); break;
 				case "where":
-					Transform t = a.Length > 1 ? (GameObject.Find(rest) ? GameObject.Find(rest).transform : null) : PlayerData.Instance ? PlayerData.Instance.activePlayerTransform : null;
+					Transform t = null;
+					if (a.Length > 1) { GameObject o = GameObject.Find(rest); if (o) t = o.transform; }
+					else if (PlayerData.Instance) t = PlayerData.Instance.activePlayerTransform;
 					if (t) w.WriteLine(string.Format(inv, "{0} {1:F2} {2:F2} {3:F2}", t.name, t.position.x, t.position.y, t.position.z));
 					else w.WriteLine("nowhere");
 					break;
@@ -99,14 +105,20 @@ namespace Host
 			}
 		}
 
-		public static GUISpriteButton Button(string name)
+		// The visible sprite buttons.
+		static IEnumerable<GUISpriteButton> Buttons()
 		{
 			if (GUISpriteUI.instance)
 				foreach (GUISprite s in GUISpriteUI.instance.elements)
 				{
 					var b = s as GUISpriteButton;
-					if (b != null && !b.hidden && b.name == name) return b;
+					if (b != null && !b.hidden) yield return b;
 				}
+		}
+
+		public static GUISpriteButton Button(string name)
+		{
+			foreach (GUISpriteButton b in Buttons()) if (b.name == name) return b;
 			return null;
 		}
 
@@ -122,12 +134,8 @@ namespace Host
 				}
 			foreach (var d in GUI.drawn)
 				w.WriteLine(d.kind + " " + P(d.rect.x, d.rect.y) + " " + (d.text ?? d.value.ToString("0.##", inv)).Replace("\n", "\\n"));
-			if (GUISpriteUI.instance)
-				foreach (GUISprite s in GUISpriteUI.instance.elements)
-				{
-					var b = s as GUISpriteButton;
-					if (b != null && !b.hidden) w.WriteLine("button " + b.name + " " + P(b.frame.x, b.frame.y) + " " + P(b.frame.width, b.frame.height).Replace(',', 'x'));
-				}
+			foreach (GUISpriteButton b in Buttons())
+				w.WriteLine("button " + b.name + " " + P(b.frame.x, b.frame.y) + " " + P(b.frame.width, b.frame.height).Replace(',', 'x'));
 		}
 	}
 }

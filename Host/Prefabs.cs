@@ -46,11 +46,7 @@ namespace Host
 				Body(tree);
 				var trunk = C<CapsuleCollider>(tree);
 				trunk.height = 6; trunk.center = V(0, 3, 0);
-				Art(tree);
 				pf.trees = new Object[] { tree };
-				var foam = O("Foam");
-				C<ShoreCreator>(foam); C<WaveAnimation>(foam); C<Renderer>(foam);
-				pf.foam = foam;
 				var scorch = Art(O("Scorch"));
 				scorch.layer = 2;
 				C<DestroyAfter>(scorch).delay = 30;
@@ -61,12 +57,11 @@ namespace Host
 
 				var mine = O("Mine");
 				mine.layer = 2;
-				C<PrefabProperties>(mine).prefabId = 8;
+				C<PrefabProperties>(mine);
 				var mc = C<SphereCollider>(mine);
 				mc.radius = 1.5f; mc.isTrigger = true;
 				var lm = C<LandMine>(mine);
 				lm.explosion = fx.explosion; lm.particle = fx.dirtHit;
-				Art("Body", mine);
 
 				var jeep = Vehicle("Jeep", VT.Jeep, 8, 2, 1, 4, 0.9f);
 				var jd = Drive(jeep);
@@ -93,7 +88,7 @@ namespace Host
 
 				var tank = Tracked("Tank", VT.Tank, shell);
 				var tk = Clips(C<Tank>(tank));
-				tk.shellCount = 20; tk.maxHealth = 60; tk.rearmingTimeout = 0.5f; tk.turretSpeed = 0.2f; tk.turretRotateSpeed = 1;
+				tk.shellCount = 20; tk.maxHealth = 60; tk.rearmingTimeout = 0.5f; tk.turretSpeed = 0.2f;
 				tk.turretRotate = tank.transform.FindChild("Turret"); tk.turretPitch = tank.transform.FindChild("Turret/Barrel");
 
 				var msv = Tracked("MSV", VT.MSV, rocket);
@@ -130,7 +125,6 @@ namespace Host
 				Body(drone, 1, false).angularDrag = 3;
 				C<SphereCollider>(drone).radius = 1;
 				C<PrefabProperties>(drone);
-				Art("Body", drone);
 				var ai = Clips(C<DroneAI>(drone));
 				ai.gunSource = Snd(O("Gun", drone));
 				ai.engines = new[] { Art("Engine L", drone, -1, 0.5f, 0).transform, Art("Engine R", drone, 1, 0.5f, 0).transform };
@@ -144,58 +138,56 @@ namespace Host
 				Body(flag);
 				Box(flag, 0.6f, 3, 0.6f, 1.5f);
 				C<FlagPickup>(flag); C<AttachedTo>(flag); C<PrefabProperties>(flag);
-				Art("Pole", flag, 0, 1.5f, 0);
 				C<InteractiveCloth>(Art("InteractiveCloth", flag, 0.5f, 2.5f, 0));
 				pf.flagPickup = flag;
 
 				// Scenery, by the index the level files use.
-				var hq = Scenery("HQ", 0, 12, 8, 12, false);
+				var hq = Scenery("HQ", 12, 8, 12, false);
 				C<Base>(hq).health = 100;
 				C<SpecialProperties>(hq).particleType = PT.Concrete;
-				var depot = Scenery("FuelDepot", 1, 8, 4, 8, true);
+				var depot = Scenery("FuelDepot", 8, 4, 8, true);
 				Snd(depot, Clip("refueling", 2), true);
 				C<FuelDepot>(depot).label = Art("Label", depot, 0, 4, 0).transform;
 				Breakable(depot, 40, fx.fuelDepotExplosion);
 				Solid(depot, 2, 3, 2, PT.Metal);
-				var check = Scenery("Checkpoint", 2, 8, 4, 8, true);
+				var check = Scenery("Checkpoint", 8, 4, 8, true);
 				C<Checkpoint>(check);
 				Breakable(check, 40, fx.buildingExplosion);
 				Solid(check, 1, 3, 1, PT.Metal);
-				var port = Scenery("Heliport", 3, 12, 30, 12, true);
+				var port = Scenery("Heliport", 12, 30, 12, true);
 				port.tag = "Heliport";
 				C<Heliport>(port);
 				O("LandingSpot", port, 0, 0.2f, 0);
 				// The pivot is at gun height: the turret aims from it.
-				var turret = Scenery("Turret", 4, 2, 4, 2, false, -4);
+				var turret = Scenery("Turret", 2, 4, 2, false, -4);
 				Snd(turret);
 				var tu = Clips(C<Turret>(turret));
-				tu.health = 30; tu.weapon = rocket; tu.range = 40; tu.fireTimeout = 2.5f; tu.verticalAngleLimit = 30;
+				tu.health = 30; tu.weapon = rocket; tu.range = 40; tu.fireTimeout = 2.5f;
 				var hz = Art("Horizontal", turret);
 				var vt = Art("Vertical", hz);
 				tu.horizontal = hz.transform; tu.vertical = vt.transform; tu.weaponTransform = O("WeaponPoint", vt, 0, 0, 1.6f).transform;
 				Breakable(turret, 30, fx.buildingExplosion);
 				C<SpecialProperties>(turret).particleType = PT.Metal;
-				var barracks = Scenery("Barracks", 5, 10, 5, 8, false);
+				var barracks = Scenery("Barracks", 10, 5, 8, false);
 				var br = C<Barracks>(barracks);
 				br.maxTroops = 3; br.deployTimeout = 5; br.patrolRadius = 12;
 				Breakable(barracks, 60, fx.buildingExplosion);
 				C<SpecialProperties>(barracks).particleType = PT.Concrete;
-				var home = Scenery("HomeBase", 6, 30, 10, 24, true);
+				var home = Scenery("HomeBase", 30, 10, 24, true);
 				C<PlayerBaseTrigger>(home);
-				var sat = Scenery("Satellite", 7, 3, 6, 3, false);
+				var sat = Scenery("Satellite", 3, 6, 3, false);
 				sat.tag = "Satellite";
 				C<Satellite>(sat).dish = Art("Dish", sat, 0, 6, 0).transform;
 				var target = O("SatelliteTarget", sat, 45, 150, 250);
 				target.transform.localEulerAngles = V(80, 0, 0);
 				C<SatelliteTarget>(target);
-				var tutorial = Scenery("TutorialTrigger", 9, 80, 20, 10, true);
+				var tutorial = Scenery("TutorialTrigger", 80, 20, 10, true);
 				tutorial.tag = "TutorialTrigger";
 				var prop = O("FlagProp");
-				C<PrefabProperties>(prop).prefabId = 10;
+				C<PrefabProperties>(prop);
 				C<FlagProp>(prop);
-				Art("Pole", prop, 0, 2, 0);
 				C<InteractiveCloth>(Art("InteractiveCloth", prop, 0.5f, 3.5f, 0));
-				var building = Scenery("Building", 11, 8, 6, 8, false);
+				var building = Scenery("Building", 8, 6, 8, false);
 				Breakable(building, 40, fx.buildingExplosion).scorch = scorch;
 				C<SpecialProperties>(building).particleType = PT.Concrete;
 				pf.sceneryPrefabs = new Object[] { hq, depot, check, port, turret, barracks, home, sat, mine, tutorial, prop, building };
@@ -207,8 +199,6 @@ namespace Host
 		{
 			var g = O(name);
 			g.layer = 2;
-			C<ParticleEmitter>(g);
-			C<ParticleRenderer>(g);
 			Snd(g);
 			if (life > 0) C<DestroyAfter>(g).delay = life;
 			return g;
@@ -299,7 +289,6 @@ namespace Host
 			foreach (string s in new[] { "idle", "run", "walk", "gunshootbent" }) an.AddClip(new AnimationClip(), s);
 			var p = C<Player>(g);
 			p.team = player ? 1 : 2; p.vehicle = VT.OnFoot;
-			Art("Body", g, 0, 1, 0);
 			var hip = O("Hip", g, 0, 1.2f, 0);
 			hip.transform.localEulerAngles = V(0, -87, 0);
 			var muzzle = O("Muzzle", hip);
@@ -312,7 +301,7 @@ namespace Host
 			if (!player)
 			{
 				var ai = C<ManAI>(g);
-				ai.alertRadius = 30; ai.evadeRadius = 4; ai.targetCheckTime = 1;
+				ai.alertRadius = 30; ai.evadeRadius = 4;
 			}
 			return g;
 		}
@@ -378,11 +367,11 @@ namespace Host
 			return g;
 		}
 
-		static GameObject Scenery(string name, int id, float sx, float sy, float sz, bool trigger, float bottom = 0)
+		static GameObject Scenery(string name, float sx, float sy, float sz, bool trigger, float bottom = 0)
 		{
 			var g = O(name);
 			if (trigger) g.layer = 2;
-			C<PrefabProperties>(g).prefabId = id;
+			C<PrefabProperties>(g);
 			Box(g, sx, sy, sz, bottom + sy / 2, trigger);
 			if (!trigger) Art("Body", g, 0, bottom + sy / 2, 0);
 			return g;

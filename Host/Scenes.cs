@@ -92,7 +92,6 @@ namespace Host
 			d.heightmapResolution = 257;
 			d.size = V(size, 100, size);
 			d.splatPrototypes = new[] { new SplatPrototype(), new SplatPrototype(), new SplatPrototype(), new SplatPrototype() };
-			d.treePrototypes = new[] { new TreePrototype() };
 			C<Terrain>(g).terrainData = d;
 			C<TerrainCollider>(g);
 			return g;
@@ -112,7 +111,6 @@ namespace Host
 			var g = O("Main Camera", null, x, y, z);
 			g.tag = "MainCamera";
 			C<Camera>(g);
-			C<AudioListener>(g);
 			return g;
 		}
 
@@ -151,7 +149,6 @@ namespace Host
 			pd.playerStartPositions = new Vector3[6];
 			pd.playerStartRotations = new Quaternion[6];
 			pd.vehicleCounts = new[] { 2, 2, 2, 2, 2, 3 };
-			pd.currentVehicleCounts = new int[6];
 			pd.levelScores = new float[2];
 			pd.levelNames = new[] { "Boot Camp", "Night Raid" };
 			pd.levelGood = new[] { 300, 240 };
@@ -184,7 +181,7 @@ namespace Host
 			var ui = O("GUISpriteUI");
 			C<GUISpriteUI>(ui);
 			C<Renderer>(ui);
-			C<Camera>(ui).depth = 5;
+			C<Camera>(ui);
 			var radar = O("Radar", null, 877, -83, 0);
 			radar.transform.localScale = V(144, 1, 144);
 			C<Renderer>(radar);
@@ -228,7 +225,6 @@ namespace Host
 			water.tag = "Water";
 			water.layer = 4;
 			Box(water, 1000, 1, 1000, -0.5f, true);
-			C<Renderer>(water);
 			C<WaterSplashes>(water).waterSplash = splash;
 			C<Water3>(O("Water3", water));
 

@@ -37,9 +37,7 @@ public class GUISpriteUI : MonoBehaviour {
 	}
 	
 	public GUISpriteButton addSpriteButton(Rect frame, int depth, UVRect uv){
-		GUISpriteButton button = new GUISpriteButton(frame, depth, uv);
-		elements.Add(button);
-		return button;
+		return (GUISpriteButton)addSprite(new GUISpriteButton(frame, depth, uv));
 	}
 	
 	public GUI9SliceBox add9SliceBox(Rect atlasSource, Rect frame, int border, int depth){
@@ -57,7 +55,6 @@ public class GUISpriteUI : MonoBehaviour {
 	//remove every element
 	public void Reset(){
 		elements.Clear();
-		pressed = null;
 	}
 	
 	void Update(){

@@ -1,80 +1,10 @@
-// Jobs 11, 12, 14, 15: the MSV, the lifter, the enemies and what breaks, played on level 0.
+// Jobs 11, 12, 14, 15 and the checkpoint's rule: the MSV, the lifter, the enemies and what breaks, played on level 0.
 using System.Linq;
-using System.Reflection;
 using Host;
 using UnityEngine;
 using Xunit;
 
-// Level 0 started with its tutorial box clicked away, and the player's ways into vehicles and fights.
-public abstract class PlayTest : SceneTest
-{
-	protected void Play()
-	{
-		StartLevel(0);
-		Dismiss();
-	}
-
-	// The first play's tutorial box pauses the game until a click.
-	protected void Dismiss()
-	{
-		Until(() => MessageManager.Instance.tutorialOn, 5);
-		Run("click 480 300");
-	}
-
-	protected static GameObject G(string name) { return GameObject.Find(name + "(Clone)"); }
-
-	protected static T[] All<T>() where T : Object { return Object.FindObjectsOfType(typeof(T)).Cast<T>().ToArray(); }
-
-	protected static Transform Active { get { return PlayerData.Instance.activePlayerTransform; } }
-
-	// The HUD text a player reads (ammoText, healthText, ammoName ...).
-	protected static string Hud(string field)
-	{
-		return ((GUIText)typeof(GUIManager).GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(GUIManager.Instance)).text;
-	}
-
-	protected static int Ammo { get { return int.Parse(Hud("ammoText")); } }
-
-	// The trooper walks up to the vehicle and presses E.
-	protected Transform Enter(string name)
-	{
-		Transform v = G(name).transform;
-		Active.position = v.position + v.right * 1.2f;
-		Run("wait 0.2", "press EnterVehicle", "wait 0.2");
-		Assert.Equal(v, Active);
-		return v;
-	}
-
-	// Steers the active vehicle with the axes until it is within r of the point (or until says so).
-	protected void Steer(Vector3 to, float r, System.Func<bool> until = null, float secs = 30)
-	{
-		Transform t = Active;
-		for (int i = 0; i < secs * 60; i++)
-		{
-			Vector3 d = to - t.position;
-			d.y = 0;
-			if (d.magnitude < r || until != null && until()) break;
-			float a = Vector3.Angle(t.forward, d) * Mathf.Sign(Vector3.Cross(t.forward, d).y);
-			Input.SetAxis("Horizontal", Mathf.Clamp(a / 20, -1, 1));
-			Input.SetAxis("Vertical", Mathf.Abs(a) < 30 ? Mathf.Clamp(d.magnitude / 10, 0.3f, 1) : 0);
-			Game.Frames(1);
-		}
-		Run("axis Horizontal 0", "axis Vertical 0");
-	}
-
-	protected static void Until(System.Func<bool> done, float secs)
-	{
-		for (int i = 0; i < secs * 60 && !done(); i++) Game.Frames(1);
-	}
-
-	// A tank shell fired from one point at another, as TankCannon fires it.
-	protected static void Shoot(Vector3 from, Vector3 at)
-	{
-		Object.Instantiate(G("Tank").GetComponent<TankCannon>().shell, from, Quaternion.LookRotation(at - from));
-	}
-}
-
-public class CombatTests : PlayTest
+public class CombatTests : SceneTest
 {
 	[Fact] // Job 11: the MSV drives, fires rockets, Special switches to land mines and Fire1 drops one.
 	public void MsvDrivesFiresRocketsAndDropsMines()
@@ -178,17 +108,19 @@ public class CombatTests : PlayTest
 		Assert.NotEmpty(All<Projectile>());
 	}
 
-	[Fact] // Job 15: shells break the building and a tree, an enemy mine kills the trooper.
+	[Fact] // Job 15: shells break the building and a tree (on a restarted level too), an enemy mine kills the trooper.
 	public void MinesBuildingsAndTreesBreak()
 	{
 		Play();
+		Run("press Escape", "click Restart", "wait 5");
+		Dismiss();
 		Vector3 b = G("Building").transform.position;
 		for (int i = 0; i < 3; i++) Shoot(b + new Vector3(-20, 3 + i, 0), b + Vector3.up * (3 + i));
 		Run("wait 1");
 		Assert.Null(G("Building"));
 		Assert.NotNull(G("Scorch"));
 		Vector3 at = Vector3.Scale(Terrain.activeTerrain.terrainData.treeInstances[0].position, new Vector3(500, 0, 500));
-		for (int i = 0; i < 2; i++) Shoot(at + Vector3.up * (30 + i), at);
+		for (int i = 0; i < 2; i++) Shoot(at + new Vector3(2, 30 + i, 0), at + Vector3.right * 2);
 		Run("wait 1");
 		Assert.NotNull(G("Broken Tree"));
 		Assert.Equal(Vector3.zero, Terrain.activeTerrain.terrainData.treeInstances[0].position);
@@ -200,8 +132,8 @@ public class CombatTests : PlayTest
 		Assert.NotNull(G("Player Ragdoll"));
 	}
 
-	[Fact] // Job 15: a destroyed checkpoint and fuel depot stop rearming and refuelling the vehicle inside.
-	public void DestroyedCheckpointAndDepotStopServing()
+	// The MSV, four rockets fired, driven into the checkpoint: rearming gives one back.
+	void RearmMsv()
 	{
 		Play();
 		Enter("MSV");
@@ -210,6 +142,23 @@ public class CombatTests : PlayTest
 		Steer(G("Checkpoint").transform.position, 2);
 		Until(() => Ammo > 8, 1);
 		Assert.Equal(9, Ammo);
+	}
+
+	[Fact] // Checkpoint: a vehicle driving in is rearmed, and rearming stops when it drives out.
+	public void CheckpointRearmsWhileInside()
+	{
+		RearmMsv();
+		Steer(G("Checkpoint").transform.position + new Vector3(0, 0, 12), 1);
+		int ammo = Ammo;
+		Assert.True(ammo < 12);
+		Run("wait 2");
+		Assert.Equal(ammo, Ammo);
+	}
+
+	[Fact] // Job 15: a destroyed checkpoint and fuel depot stop serving the vehicle inside; a soldier on foot passing through the checkpoint changes nothing.
+	public void DestroyedCheckpointAndDepotStopServing()
+	{
+		RearmMsv();
 		Transform soldier = All<ManAI>().First().transform;
 		Vector3 s = soldier.position;
 		soldier.position = Active.position + Vector3.right * 2;

@@ -7,8 +7,6 @@ using Xunit;
 
 public class LevelTests : SceneTest
 {
-	static T[] All<T>() where T : UnityEngine.Object { return (T[])UnityEngine.Object.FindObjectsOfType(typeof(T)); }
-
 	[Fact] // Job 5: the loading lines show, then the level file's trees, scenery with teams, spawn points, heights, splat maps and radar image are in place and play starts; a restart replaces the old level.
 	public void LevelLoads()
 	{

@@ -10,7 +10,7 @@ public class LobbyTests : SceneTest
 		new Client().Multiplayer.CreateRoom(room, "GameRoom", true, null, id => { }, e => { });
 	}
 
-	static MultiplayerManager Lobby { get { return (MultiplayerManager)Object.FindObjectOfType(typeof(MultiplayerManager)); } }
+	static MultiplayerManager Lobby { get { return One<MultiplayerManager>(); } }
 
 	[Fact] // Job 20: the lobby connects and lists rooms; a name under 4 characters is refused, a longer one creates and joins.
 	public void Lobby_ListCreateAndJoin()
@@ -56,7 +56,7 @@ public class LobbyTests : SceneTest
 		Assert.Contains("Connected to PlayerIO\\nPolling room list...\\n", s);
 		Assert.Contains(roomListed ? "Found Room Other\\nJoining room..." : "Room count=0\\nCreating room...", s);
 		Assert.Contains("Joined room \\nYou joined with ID 1.\\n", s);
-		Assert.True(((MultiplayerTest)Object.FindObjectOfType(typeof(MultiplayerTest))).joinedRoom);
+		Assert.True(One<MultiplayerTest>().joinedRoom);
 		Assert.Equal(roomListed ? "Other" : "SampleRoom", Multiplayer.rooms.Find(r => r.users.Count == 1).Id);
 	}
 }

@@ -7,8 +7,6 @@ using Xunit;
 
 public class MenuTests : SceneTest
 {
-	static GUISprite[] Sprites(System.Func<GUISprite, bool> f) { return GUISpriteUI.instance.elements.Where(f).ToArray(); }
-
 	[Fact] // Job 1: the logo fades in and out, then the menu, build line and page status; saved settings and best times load.
 	public void Boot_ShowsMenuAndLoadsSavedData()
 	{
@@ -58,12 +56,9 @@ public class MenuTests : SceneTest
 	{
 		Boot(1, "wait 5");
 		InputManager.SetControlMethod(InputManager.ControlMethod.XBOX360);
-		Run("click Options", "mouse 219 357.5");
-		Input.SetMouseButton(0, true);
-		Run("wait 0.1");
+		Run("click Options", "mouse 219 357.5", "hold Mouse0", "wait 0.1");
 		Assert.Equal(0.75f, AudioListener.volume, 3);
-		Run("mouse 219 388", "wait 0.1");
-		Input.SetMouseButton(0, false);
+		Run("mouse 219 388", "wait 0.1", "release Mouse0");
 		string s = Run("wait 0.1", "click 284 418.5", "click 392 322", "screen");
 		Assert.Equal(0.5f, AudioListener.volume, 3);
 		Assert.Equal(0.25f, MusicManager.Instance.audio.volume, 3);
@@ -72,7 +67,7 @@ public class MenuTests : SceneTest
 		Assert.Contains("text 348,345 Fast", s);
 		Assert.Contains("Water : Simple", s);
 		Assert.Equal(QualityLevel.Fast, QualitySettings.currentLevel);
-		Assert.Equal(Water3.WaterMode.Simple, ((Water3)Object.FindObjectOfType(typeof(Water3))).m_WaterMode);
+		Assert.Equal(Water3.WaterMode.Simple, One<Water3>().m_WaterMode);
 		Assert.False(Camera.main.GetComponent<Bloom>().enabled);
 		Assert.Equal(RenderingPath.Forward, Camera.main.renderingPath);
 		Run("click Keyboard");
@@ -123,9 +118,10 @@ public class MenuTests : SceneTest
 		string s = Boot(0, "wait 0.5", "screen");
 		Assert.Contains("Loading : 100%", s);
 		Assert.Contains("why not take this jeep for a little test drive", s);
-		Vector3 start = GameObject.Find("Test Jeep").transform.position;
+		Transform jeep = GameObject.Find("Test Jeep").transform;
+		float z = jeep.position.z;
 		Run("axis Vertical 1", "wait 2");
-		Assert.True(GameObject.Find("Test Jeep").transform.position.z > start.z + 3);
+		Assert.True(jeep.position.z > z + 3);
 		Run("axis Vertical 0", "wait 4");
 		Assert.Equal(1, Application.loadedLevel);
 		Assert.Contains("button Play ", Run("wait 6", "screen"));

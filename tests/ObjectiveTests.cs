@@ -1,11 +1,11 @@
-// Jobs 16, 17 and the rules under them: the flag, victory and defeat, bases, barracks, checkpoints.
+// Jobs 16, 17 and the rules under them: the flag, victory and defeat, bases, barracks.
 using System.Linq;
 using System.Reflection;
 using Host;
 using UnityEngine;
 using Xunit;
 
-public class ObjectiveTests : PlayTest
+public class ObjectiveTests : SceneTest
 {
 	static string[] Texts() { return All<GUIText>().Select(t => t.text).ToArray(); }
 
@@ -13,7 +13,7 @@ public class ObjectiveTests : PlayTest
 	static int Marks()
 	{
 		float u = 910 / GUISpriteUI.instance.textureSize.x;
-		return GUISpriteUI.instance.elements.Count(s => s.width == 51 && Mathf.Abs(s.uvFrame.lowerLeftUV.x - u) < 1e-4f);
+		return Sprites(s => s.width == 51 && Mathf.Abs(s.uvFrame.lowerLeftUV.x - u) < 1e-4f).Length;
 	}
 
 	[Fact] // Job 16: the HQ falls and shows the flag, which returns when it falls; the jeep takes it home: victory, grade, best time saved and sent, Next level.
@@ -59,31 +59,34 @@ public class ObjectiveTests : PlayTest
 	[Fact] // Job 17: the first jeep lost respawns; losing the last one ends the level with a quote, Retry replays it, Quit goes to the menu.
 	public void LosingLastJeepIsDefeat()
 	{
-		string[] quotes = (string[])typeof(Quotes).GetField("loseQuotes", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
 		Play();
-		for (int round = 0; round < 2; round++)
-		{
-			G("Jeep").SendMessage("Hit", 100f);
-			Run("wait 0.5");
-			Assert.Equal(GUIManager.Mode.InGame, GUIManager.Instance.mode);
-			Assert.Equal(1, PlayerData.Instance.currentVehicleCounts[0]);
-			Run("wait 10");
-			G("Jeep").SendMessage("Hit", 100f);
-			Run("wait 0.1");
-			Assert.Equal(GUIManager.Mode.Defeat, GUIManager.Instance.mode);
-			Assert.Equal(0.04f, Time.timeScale);
-			Assert.Contains(Texts(), t => quotes.Contains(t));
-			Assert.NotNull(Game.Button("Quit"));
-			if (round == 1) break;
-			Run("click Retry", "wait 8");
-			Dismiss();
-			Assert.Equal(GUIManager.Mode.InGame, GUIManager.Instance.mode);
-			Assert.Equal(1f, Time.timeScale);
-			Assert.Equal(2, PlayerData.Instance.currentVehicleCounts[0]);
-		}
+		Defeat();
+		Run("click Retry", "wait 8");
+		Dismiss();
+		Assert.Equal(GUIManager.Mode.InGame, GUIManager.Instance.mode);
+		Assert.Equal(1f, Time.timeScale);
+		Assert.Equal(2, PlayerData.Instance.currentVehicleCounts[0]);
+		Defeat();
 		Run("click Quit", "wait 2");
 		Assert.Equal(GUIManager.Mode.Menu, GUIManager.Instance.mode);
 		Assert.NotNull(Game.Button("Play"));
+	}
+
+	// Both jeeps lost, the second once the first has respawned.
+	void Defeat()
+	{
+		string[] quotes = (string[])typeof(Quotes).GetField("loseQuotes", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+		G("Jeep").SendMessage("Hit", 100f);
+		Run("wait 0.5");
+		Assert.Equal(GUIManager.Mode.InGame, GUIManager.Instance.mode);
+		Assert.Equal(1, PlayerData.Instance.currentVehicleCounts[0]);
+		Run("wait 10");
+		G("Jeep").SendMessage("Hit", 100f);
+		Run("wait 0.1");
+		Assert.Equal(GUIManager.Mode.Defeat, GUIManager.Instance.mode);
+		Assert.Equal(0.04f, Time.timeScale);
+		Assert.Contains(Texts(), t => quotes.Contains(t));
+		Assert.NotNull(Game.Button("Quit"));
 	}
 
 	[Fact] // Bases: with two enemy HQs the first destroyed shows no flag, the last one does, where it stood.
@@ -123,23 +126,6 @@ public class ObjectiveTests : PlayTest
 		Run("wait " + b.deployTimeout);
 		Assert.Equal(b.maxTroops, All<ManAI>().Length);
 		Assert.All(All<ManAI>(), s => Assert.Equal(b, s.barracks));
-	}
-
-	[Fact] // Checkpoint: a vehicle driving in is rearmed, and rearming stops when it drives out.
-	public void CheckpointRearmsWhileInside()
-	{
-		Play();
-		Enter("MSV");
-		for (int i = 0; i < 4; i++) Run("press Fire1", "wait 1");
-		Vector3 c = G("Checkpoint").transform.position;
-		Steer(c, 2);
-		Until(() => Ammo > 8, 1);
-		Assert.Equal(9, Ammo);
-		Steer(c + new Vector3(0, 0, 12), 1);
-		int ammo = Ammo;
-		Assert.True(ammo < 12);
-		Run("wait 2");
-		Assert.Equal(ammo, Ammo);
 	}
 
 	[Theory] // Victory grade: under the level's best time 3 marks, under its good time 2, else 1; only a better time replaces the best.

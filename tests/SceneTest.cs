@@ -2,8 +2,11 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using Host;
+using UnityEngine;
 using Xunit;
+using Object = UnityEngine.Object;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
@@ -33,6 +36,76 @@ public abstract class SceneTest : IDisposable
 	protected string StartLevel(int level)
 	{
 		return Boot(1, "wait 8", "click Play", "wait 1", "click Level" + level, "click Play", "wait 8");
+	}
+
+	// Level 0 started with its tutorial box clicked away.
+	protected void Play()
+	{
+		StartLevel(0);
+		Dismiss();
+	}
+
+	// The first play's tutorial box pauses the game until a click.
+	protected void Dismiss()
+	{
+		Until(() => MessageManager.Instance.tutorialOn, 5);
+		Run("click 480 300");
+	}
+
+	protected static GameObject G(string name) { return GameObject.Find(name + "(Clone)"); }
+
+	protected static T One<T>() where T : Object { return (T)Object.FindObjectOfType(typeof(T)); }
+
+	protected static T[] All<T>() where T : Object { return (T[])Object.FindObjectsOfType(typeof(T)); }
+
+	protected static GUISprite[] Sprites(Func<GUISprite, bool> f) { return GUISpriteUI.instance.elements.Where(f).ToArray(); }
+
+	protected static Transform Active { get { return PlayerData.Instance.activePlayerTransform; } }
+
+	// The HUD text a player reads (ammoText, healthText, ammoName, vehicleName ...).
+	protected static string Hud(string field)
+	{
+		return ((GUIText)typeof(GUIManager).GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(GUIManager.Instance)).text;
+	}
+
+	protected static int Ammo { get { return int.Parse(Hud("ammoText")); } }
+
+	// The trooper walks up to the named vehicle and presses E (a jeep takes input 1 s after its start).
+	protected Transform Enter(string name, float wait = 0.2f)
+	{
+		Transform v = G(name).transform;
+		Active.position = v.position + v.right * 1.2f;
+		Run("wait 0.2", "press EnterVehicle", "wait " + wait);
+		Assert.Equal(v, Active);
+		return v;
+	}
+
+	// Steers the active vehicle with the axes until it is within r of the point (or until says so).
+	protected void Steer(Vector3 to, float r, Func<bool> until = null, float secs = 30)
+	{
+		Transform t = Active;
+		for (int i = 0; i < secs * 60; i++)
+		{
+			Vector3 d = to - t.position;
+			d.y = 0;
+			if (d.magnitude < r || until != null && until()) break;
+			float a = Vector3.Angle(t.forward, d) * Mathf.Sign(Vector3.Cross(t.forward, d).y);
+			Input.SetAxis("Horizontal", Mathf.Clamp(a / 20, -1, 1));
+			Input.SetAxis("Vertical", Mathf.Abs(a) < 30 ? Mathf.Clamp(d.magnitude / 10, 0.3f, 1) : 0);
+			Game.Frames(1);
+		}
+		Run("axis Horizontal 0", "axis Vertical 0");
+	}
+
+	protected static void Until(Func<bool> done, float secs)
+	{
+		for (int i = 0; i < secs * 60 && !done(); i++) Game.Frames(1);
+	}
+
+	// A tank shell fired from one point at another, as TankCannon fires it.
+	protected static void Shoot(Vector3 from, Vector3 at)
+	{
+		Object.Instantiate(G("Tank").GetComponent<TankCannon>().shell, from, Quaternion.LookRotation(at - from));
 	}
 
 	public void Dispose()

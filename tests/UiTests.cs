@@ -73,10 +73,10 @@ public class UiTests : SceneTest
 	public void Radar_BlipFollowsObject()
 	{
 		StartLevel(0);
-		Turret t = (Turret)Object.FindObjectOfType(typeof(Turret));
-		GUISprite blip = GUISpriteUI.instance.elements.Single(e => e.depth == 0 && e.width == 5 && e.uvFrame.lowerLeftUV.x == 298 / 1024f);
+		Turret t = One<Turret>();
+		GUISprite blip = Sprites(e => e.depth == 0 && e.width == 5 && e.uvFrame.lowerLeftUV.x == 298 / 1024f).Single();
 		Assert.Equal(0, blip.color.a);
-		Vector3 p = PlayerData.Instance.activePlayerTransform.position;
+		Vector3 p = Active.position;
 		t.transform.position = p + new Vector3(10, 0, 20);
 		Run("wait 0.1");
 		Assert.Equal(1, blip.color.a);
@@ -101,25 +101,24 @@ public class UiTests : SceneTest
 		Assert.Equal(TimeOfDayManager.Type.Night, TimeOfDayManager.Instance.type);
 		Assert.False(TimeOfDayManager.Instance.light.enabled);
 		Assert.Same(TimeOfDayManager.Instance.skyboxes[2], RenderSettings.skybox);
-		Jeep jeep = (Jeep)Object.FindObjectOfType(typeof(Jeep));
+		Jeep jeep = One<Jeep>();
 		Light[] lights = jeep.GetComponentsInChildren<Light>().Where(l => l.tag == "Night").ToArray();
 		Assert.NotEmpty(lights);
 		Assert.All(lights, l => Assert.False(l.enabled));
 		Run("axis Horizontal 1", "wait 1", "axis Horizontal 0", "press EnterVehicle", "wait 0.5");
-		Assert.Same(jeep.transform, PlayerData.Instance.activePlayerTransform);
+		Assert.Same(jeep.transform, Active);
 		Assert.All(lights, l => Assert.True(l.enabled));
 	}
 
 	[Fact] // Job 19: walking into the satellite offers its feed; Special toggles the satellite view.
 	public void Satellite_ViewToggles()
 	{
-		StartLevel(0);
-		Run("wait 2", "click 100 100");
+		Play();
 		string s = Run("axis Horizontal -1", "wait 7.4", "axis Horizontal 0", "axis Vertical -1", "wait 0.7", "axis Vertical 0", "wait 0.1", "screen");
 		Assert.Contains("Press SPACE to toggle satellite feed.", s);
 		Run("press Special", "wait 1.5");
 		Assert.True(CameraManager.Instance.satelliteView);
-		Assert.Equal(((Component)Object.FindObjectOfType(typeof(SatelliteTarget))).transform.position, Camera.main.transform.position);
+		Assert.Equal(One<SatelliteTarget>().transform.position, Camera.main.transform.position);
 		Run("press Special");
 		Assert.False(CameraManager.Instance.satelliteView);
 	}
@@ -141,9 +140,9 @@ public class UiTests : SceneTest
 	public void HealthBar_NarrowsWhenHit()
 	{
 		StartLevel(0);
-		GUISprite bar = GUISpriteUI.instance.elements.Single(e => e.depth == 1 && e.frame.x == 126 && e.height == 14);
+		GUISprite bar = Sprites(e => e.depth == 1 && e.frame.x == 126 && e.height == 14).Single();
 		Assert.Equal(147, bar.width, 2);
-		Man man = PlayerData.Instance.activePlayerTransform.GetComponent<Man>();
+		Man man = Active.GetComponent<Man>();
 		man.SendMessage("Hit", man.maxHealth * 0.25f);
 		Assert.Equal(147 * 0.75f, bar.width, 2);
 	}

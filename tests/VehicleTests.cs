@@ -4,35 +4,18 @@ using Xunit;
 
 public class VehicleTests : SceneTest
 {
-	static T F<T>() where T : Object { return (T)Object.FindObjectOfType(typeof(T)); }
-
-	static Man Me() { GameObject g = GameObject.Find("Trooper(Clone)"); return g ? g.GetComponent<Man>() : null; }
-
-	// A HUD text, found by the text it was created with (GUIManager names each "txt : " + text).
-	static string Hud(string created) { return GameObject.Find("txt : " + created).guiText.text; }
+	static Man Me() { GameObject g = G("Trooper"); return g ? g.GetComponent<Man>() : null; }
 
 	static Vector3 Flat(Vector3 v) { return new Vector3(Mathf.Round(v.x), Mathf.Round(v.z)); }
 
 	// The angle between two directions seen from above.
 	static float Yaw(Vector3 a, Vector3 b) { a.y = b.y = 0; return Vector3.Angle(a, b); }
 
-	// Level 0 running, its first tutorial message clicked away.
-	void Play() { StartLevel(0); Run("wait 1.5", "click 480 300", "wait 0.1"); }
-
-	// The trooper put beside the vehicle, then E: the game's own way in.
-	T Enter<T>(string wait = "1.2") where T : Component
-	{
-		Transform v = F<T>().transform, me = Me().transform;
-		me.position = new Vector3(v.position.x - ((BoxCollider)v.collider).size.x / 2 - 0.3f, me.position.y, v.position.z);
-		Run("wait 0.1", "press EnterVehicle", "wait " + wait);
-		return v.GetComponent<T>();
-	}
-
 	// An enemy soldier standing still at p, from the level's barracks.
 	static GameObject Enemy(Vector3 p)
 	{
 		var g = (GameObject)Object.Instantiate(PrefabFactory.Instance.aiSoldier, p, Quaternion.identity);
-		g.GetComponent<ManAI>().barracks = F<Barracks>();
+		g.GetComponent<ManAI>().barracks = One<Barracks>();
 		g.GetComponent<ManAI>().enabled = false;
 		return g;
 	}
@@ -48,7 +31,7 @@ public class VehicleTests : SceneTest
 		Transform muzzle = Me().muzzle.transform;
 		Assert.True(Yaw(muzzle.forward, p - muzzle.position) < 3);
 		Assert.False(enemy);
-		Assert.True(GameObject.Find("Ragdoll(Clone)"));
+		Assert.True(G("Ragdoll"));
 
 		Me().SendMessage("Hit", 20f);
 		Run("wait 0.1");
@@ -62,15 +45,15 @@ public class VehicleTests : SceneTest
 		Assert.Equal(new Vector3(255, 80), Flat(Me().transform.position));
 		Run("press EnterVehicle", "wait 0.1");
 		Assert.False(Me());
-		Assert.Equal(F<Jeep>().transform, PlayerData.Instance.activePlayerTransform);
-		Assert.Equal("Jeep", Hud(""));
+		Assert.Equal(One<Jeep>().transform, Active);
+		Assert.Equal("Jeep", Hud("vehicleName"));
 	}
 
 	[Fact] // Job 8: the jeep drives forward on Vertical and shifts up, turns on Horizontal, brakes into reverse, and its grenade explodes on the ground.
 	public void Jeep()
 	{
 		Play();
-		JeepDrive d = Enter<JeepDrive>();
+		JeepDrive d = Enter("Jeep", 1.2f).GetComponent<JeepDrive>();
 		Transform t = d.transform;
 		Run("axis Vertical 1", "wait 5");
 		Assert.True(t.position.z > 110);
@@ -83,18 +66,18 @@ public class VehicleTests : SceneTest
 		Assert.True(Vector3.Dot(t.rigidbody.velocity, t.forward) < -1);
 
 		Run("press Fire1", "wait 0.1");
-		Assert.Equal("9", Hud("--"));
-		Assert.True(GameObject.Find("Grenade(Clone)"));
-		Assert.False(GameObject.Find("Explosion(Clone)"));
+		Assert.Equal(9, Ammo);
+		Assert.True(G("Grenade"));
+		Assert.False(G("Explosion"));
 		Run("wait 2");
-		Assert.True(GameObject.Find("Explosion(Clone)"));
+		Assert.True(G("Explosion"));
 	}
 
 	[Fact] // Job 8: in the pond the jeep rests on the bottom until Special inflates its tyres, then it floats and sails.
 	public void JeepFloats()
 	{
 		Play();
-		Transform t = Enter<Jeep>().transform;
+		Transform t = Enter("Jeep", 1.2f);
 		t.position = new Vector3(180, 3, 170);
 		Run("wait 3");
 		Assert.True(t.position.y < 0.5f);
@@ -112,28 +95,28 @@ public class VehicleTests : SceneTest
 	public void JeepRearmsAndRefuels()
 	{
 		Play();
-		Jeep j = Enter<Jeep>();
+		Jeep j = Enter("Jeep", 1.2f).GetComponent<Jeep>();
 		Transform t = j.transform;
 		Run("hold Fire1", "wait 2.5", "release Fire1", "wait 0.1");
-		Assert.Equal("7", Hud("--"));
+		Assert.Equal(7, Ammo);
 		t.position = new Vector3(300, 3.6f, 110);
 		Run("wait 1.2");
-		Assert.Equal("9", Hud("--"));
+		Assert.Equal(9, Ammo);
 		Run("wait 1");
-		Assert.Equal("10", Hud("--"));
+		Assert.Equal(10, Ammo);
 
 		FuelTank tank = j.GetComponent<FuelTank>();
 		tank.fuel = 50;
 		t.position = new Vector3(297.5f, 3.6f, 80);
 		Run("wait 1");
 		Assert.InRange(tank.fuel, 70, 80);
-		AudioSource pump = F<FuelDepot>().audio;
+		AudioSource pump = One<FuelDepot>().audio;
 		Assert.True(pump.isPlaying);
 		Run("wait 1.5");
 		Assert.Equal(100, tank.fuel);
 		Assert.False(pump.isPlaying);
 		Run("axis Vertical 1", "wait 0.3", "axis Vertical 0");
-		Assert.Same(j.gameObject, F<FuelDepot>().currentlyIn);
+		Assert.Same(j.gameObject, One<FuelDepot>().currentlyIn);
 		Assert.True(tank.fuel < 99.8f);
 	}
 
@@ -141,7 +124,7 @@ public class VehicleTests : SceneTest
 	public void JeepSelfDestructs()
 	{
 		Play();
-		Jeep j = Enter<Jeep>();
+		Jeep j = Enter("Jeep", 1.2f).GetComponent<Jeep>();
 		FuelTank tank = j.GetComponent<FuelTank>();
 		tank.fuel = 0.5f;
 		Run("axis Vertical 1", "wait 0.25");
@@ -154,14 +137,14 @@ public class VehicleTests : SceneTest
 		Assert.True(j);
 		Run("wait 0.5", "axis Vertical 0");
 		Assert.False(j);
-		Assert.True(GameObject.Find("Vehicle Explosion(Clone)"));
+		Assert.True(G("Vehicle Explosion"));
 	}
 
 	[Fact] // Job 9: the helicopter takes off, hovers flightHeight over the ground, flies, strafes, fires cannon and rockets, lands on the heliport with Space, rearms and heals there; E works only once landed.
 	public void Helicopter()
 	{
 		Play();
-		Helicopter h = Enter<Helicopter>();
+		Helicopter h = Enter("Helicopter").GetComponent<Helicopter>();
 		Transform t = h.transform;
 		Run("axis Vertical 1", "wait 0.1", "axis Vertical 0", "wait 12");
 		RaycastHit ground;
@@ -177,29 +160,29 @@ public class VehicleTests : SceneTest
 		Assert.True(t.position.x < p.x - 1);
 
 		Run("hold Fire1", "wait 1", "release Fire1");
-		Assert.InRange(int.Parse(Hud("--")), 85, 95);
+		Assert.InRange(Ammo, 85, 95);
 		Assert.Contains("Rockets", Run("press Special", "wait 0.6", "press Fire1", "wait 0.1", "screen"));
-		Assert.Equal("7", Hud("--"));
-		Assert.True(GameObject.Find("Missile(Clone)"));
+		Assert.Equal(7, Ammo);
+		Assert.True(G("Missile"));
 		h.SendMessage("Hit", 10f);
-		Assert.Equal("60", Hud("100"));
+		Assert.Equal("60", Hud("healthText"));
 
 		t.position = new Vector3(220, t.position.y, 125);
 		Assert.Contains("Press SPACE to land.", Run("wait 4.5", "screen"));
 		Run("press Special", "wait 8");
 		Assert.Equal(GameObject.Find("LandingSpot").transform.position, t.position);
-		Assert.Equal("100", Hud("--"));
+		Assert.Equal(100, Ammo);
 		Run("press EnterVehicle", "wait 0.1");
 		Assert.True(Me());
-		Enter<Helicopter>();
-		Assert.True(int.Parse(Hud("100")) > 70);
+		Enter("Helicopter");
+		Assert.True(int.Parse(Hud("healthText")) > 70);
 	}
 
 	[Fact] // Job 10: the tank drives, its turret turns to the mouse point, and its shell's explosion kills within its radius only.
 	public void Tank()
 	{
 		Play();
-		Tank k = Enter<Tank>();
+		Tank k = Enter("Tank").GetComponent<Tank>();
 		Transform t = k.transform;
 		Run("axis Vertical 1", "wait 2", "axis Vertical 0", "wait 1");
 		Assert.True(t.position.z > 105);
@@ -208,8 +191,8 @@ public class VehicleTests : SceneTest
 		Assert.True(Yaw(k.turretRotate.forward, p - k.turretRotate.position) < 3);
 		GameObject near = Enemy(p + new Vector3(0, 0, 3)), far = Enemy(p + new Vector3(0, 0, -9));
 		Run("press Fire1", "wait 1");
-		Assert.Equal("19", Hud("--"));
-		Assert.True((GameObject.Find("Explosion(Clone)").transform.position - p).magnitude < 1.5f);
+		Assert.Equal(19, Ammo);
+		Assert.True((G("Explosion").transform.position - p).magnitude < 1.5f);
 		Assert.False(near);
 		Assert.True(far);
 	}
@@ -218,23 +201,23 @@ public class VehicleTests : SceneTest
 	public void LeaveAndDeath()
 	{
 		Play();
-		Jeep j = Enter<Jeep>("0.3");
+		Jeep j = Enter("Jeep").GetComponent<Jeep>();
 		Run("press EnterVehicle", "wait 0.1");
 		Assert.False(Me());
 		Run("wait 1", "press EnterVehicle", "wait 0.1");
 		Assert.Equal(new Vector3(254, 80), Flat(Me().transform.position));
-		Assert.Equal("On Foot", Hud(""));
+		Assert.Equal("On Foot", Hud("vehicleName"));
 		Assert.False(j.activated);
 
 		j.SendMessage("Hit", 40f);
 		Run("wait 0.1");
 		Assert.False(j);
-		Assert.True(GameObject.Find("Vehicle Explosion(Clone)"));
+		Assert.True(G("Vehicle Explosion"));
 		Assert.Equal(1, PlayerData.Instance.currentVehicleCounts[0]);
 		Assert.Contains("text 44,6 1", Run("screen"));
 		Run("wait 9.5");
-		Assert.False(F<Jeep>());
+		Assert.False(One<Jeep>());
 		Assert.Contains("Jeep respawned.", Run("wait 0.8", "screen"));
-		Assert.Equal(new Vector3(256, 80), Flat(F<Jeep>().transform.position));
+		Assert.Equal(new Vector3(256, 80), Flat(One<Jeep>().transform.position));
 	}
 }

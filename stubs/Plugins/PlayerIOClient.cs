@@ -35,9 +35,7 @@ namespace PlayerIOClient
 
 	public class ServerEndpoint
 	{
-		public string Address;
-		public int Port;
-		public ServerEndpoint(string address, int port) { Address = address; Port = port; }
+		public ServerEndpoint(string address, int port) { }
 	}
 
 	public class RoomInfo

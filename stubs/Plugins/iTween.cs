@@ -5,18 +5,17 @@ using UnityEngine;
 
 public class iTween : MonoBehaviour
 {
-	public enum EaseType { linear, easeOutExpo }
+	public enum EaseType { easeOutExpo }
 
 	string kind;
 	Hashtable args;
 	float time = 1, delay, elapsed;
-	EaseType ease = EaseType.easeOutExpo;
 	float[] a, b;
 	Action<float[]> set;
 
 	public static Hashtable Hash(params object[] args)
 	{
-		Hashtable h = new Hashtable(StringComparer.OrdinalIgnoreCase);
+		Hashtable h = new Hashtable();
 		for (int i = 0; i + 1 < args.Length; i += 2) h[args[i]] = args[i + 1];
 		return h;
 	}
@@ -36,8 +35,6 @@ public class iTween : MonoBehaviour
 		t.args = args;
 		if (args.Contains("time")) t.time = F(args["time"]);
 		if (args.Contains("delay")) t.delay = F(args["delay"]);
-		object e = args["easetype"];
-		if (e != null) t.ease = e is EaseType ? (EaseType)e : (EaseType)Enum.Parse(typeof(EaseType), e.ToString());
 	}
 
 	static float F(object o) { return Convert.ToSingle(o); }
@@ -111,7 +108,8 @@ public class iTween : MonoBehaviour
 		if (set == null) Begin();
 		elapsed += dt;
 		float p = time > 0 ? Mathf.Min(elapsed / time, 1) : 1;
-		float k = ease == EaseType.linear ? p : 1 - (float)Math.Pow(2, -10 * p);
+		// easeOutExpo, iTween's default and the only ease the game names.
+		float k = 1 - (float)Math.Pow(2, -10 * p);
 		float[] v = new float[a.Length];
 		for (int i = 0; i < v.Length; i++) v[i] = p >= 1 ? b[i] : a[i] + (b[i] - a[i]) * k;
 		set(v);

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum WrapMode { Default = 0, Once = 1, Loop = 2 }
+	public enum WrapMode { Loop = 2 }
 
 	public class AnimationClip : Object { }
 
@@ -14,11 +14,7 @@ namespace UnityEngine
 		public float speed = 1;
 		float from, to, t0, fade;
 
-		public float weight
-		{
-			get { float k = fade > 0 ? (Time.time - t0) / fade : 1; return k >= 1 ? to : from + (to - from) * k; }
-			set { from = to = value; fade = 0; }
-		}
+		public float weight { get { float k = fade > 0 ? (Time.time - t0) / fade : 1; return k >= 1 ? to : from + (to - from) * k; } }
 		public void AddMixingTransform(Transform mix, bool recursive = true) { }
 		internal void Fade(float target, float length)
 		{

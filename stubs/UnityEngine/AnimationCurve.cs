@@ -24,14 +24,12 @@ namespace UnityEngine
 		// Clamped outside the keys, as Unity's default wrap mode.
 		public float Evaluate(float time)
 		{
-			if (k.Length == 0) return 0;
 			if (time <= k[0].time) return k[0].value;
 			for (int i = 1; i < k.Length; i++)
 			{
 				Keyframe a = k[i - 1], b = k[i];
 				if (time > b.time) continue;
 				float dt = b.time - a.time, s = (time - a.time) / dt, s2 = s * s, s3 = s2 * s;
-				if (float.IsInfinity(a.outTangent) || float.IsInfinity(b.inTangent)) return a.value;
 				return (2 * s3 - 3 * s2 + 1) * a.value + (s3 - 2 * s2 + s) * a.outTangent * dt
 					+ (-2 * s3 + 3 * s2) * b.value + (s3 - s2) * b.inTangent * dt;
 			}

@@ -5,7 +5,7 @@ namespace UnityEngine
 {
 	public struct JointSpring { public float spring, damper; }
 	public struct WheelFrictionCurve { public float stiffness; }
-	public struct WheelHit { public Vector3 point, normal; public float force; public Collider collider; }
+	public struct WheelHit { public Vector3 point, normal; }
 
 	public class Collider : Component
 	{
@@ -78,30 +78,21 @@ namespace UnityEngine
 		internal override void Build() { Box(center, size); }
 	}
 
-	// A mesh is stood in for by its bounds, a box the host sets.
-	public class MeshCollider : Collider
-	{
-		internal Vector3 center, size = Vector3.one;
-		internal override void Build() { Box(center, size); }
-	}
-
 	public class SphereCollider : Collider
 	{
-		public Vector3 center;
 		public float radius = 0.5f;
-		internal override void Build() { Capsule(center, center, radius * MaxScale(-1)); }
+		internal override void Build() { Capsule(Vector3.zero, Vector3.zero, radius * MaxScale(-1)); }
 	}
 
 	public class CapsuleCollider : Collider
 	{
 		public Vector3 center;
 		public float radius = 0.5f, height = 2;
-		public int direction = 1;
+		// Along the local y axis, Unity's default direction.
 		internal override void Build()
 		{
-			Vector3 d = Vector3.zero;
-			d[direction] = Mathf.Max(height * 0.5f - radius, 0);
-			Capsule(center - d, center + d, radius * MaxScale(direction));
+			Vector3 d = Vector3.up * Mathf.Max(height * 0.5f - radius, 0);
+			Capsule(center - d, center + d, radius * MaxScale(1));
 		}
 	}
 

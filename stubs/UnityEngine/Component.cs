@@ -46,8 +46,8 @@ namespace UnityEngine
 		public Coroutine StartCoroutine(IEnumerator routine) { return Engine.Start(this, routine); }
 		public Coroutine StartCoroutine(string methodName)
 		{
-			MethodInfo m = Engine.Info(GetType()).Find(methodName);
-			if (m == null) { Engine.Error("Coroutine '" + methodName + "' couldn't be started!"); return null; }
+			MethodInfo m = info.Find(methodName);
+			if (m == null) { Debug.LogError("Coroutine '" + methodName + "' couldn't be started!"); return null; }
 			return StartCoroutine((IEnumerator)Engine.Call(this, m, null));
 		}
 

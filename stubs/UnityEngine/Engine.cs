@@ -27,7 +27,7 @@ namespace UnityEngine
 		{
 			type = t;
 			if (t.IsSubclassOf(typeof(MonoBehaviour))) for (int i = 0; i < names.Length; i++) msg[i] = Find(names[i]);
-			for (Type b = t; b != null && b != typeof(Component) && b != typeof(Object) && b != typeof(object); b = b.BaseType)
+			for (Type b = t; b != null && b != typeof(Component); b = b.BaseType)
 			{
 				if (b == typeof(MonoBehaviour)) continue;
 				bool eng = b.Assembly == typeof(Object).Assembly;
@@ -99,13 +99,7 @@ namespace UnityEngine
 			GameObject g = o as GameObject ?? (o is Component ? ((Component)o).gameObject : null);
 			return !(g is null) && g.asset;
 		}
-		internal static List<T> SceneObjects<T>() where T : Component
-		{
-			var l = new List<T>();
-			foreach (GameObject g in objects)
-				if (g.act && !g.dead) foreach (Component c in g.comps) if (c is T) l.Add((T)c);
-			return l;
-		}
+		internal static IList<T> SceneObjects<T>() where T : Component { return (T[])Object.FindObjectsOfType(typeof(T)); }
 
 		internal static void Frame(float dt = 1f / 60f)
 		{
@@ -258,8 +252,7 @@ namespace UnityEngine
 					break;
 				}
 			}
-			Error(e.GetType().Name + ": " + e.Message + at);
+			Debug.LogError(e.GetType().Name + ": " + e.Message + at);
 		}
-		internal static void Error(string s) { Out.WriteLine("[error] " + s); }
 	}
 }

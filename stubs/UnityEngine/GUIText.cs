@@ -10,7 +10,6 @@ namespace UnityEngine
 	public class Font : Object
 	{
 		internal int size = 16;
-		public Font() { }
 		public Font(string name) { this.name = name; }
 	}
 

@@ -91,14 +91,15 @@ namespace UnityEngine
 			if (act && !dead)
 				foreach (Component c in comps.ToArray())
 				{
-					MethodInfo m = c is MonoBehaviour && !c.dead ? Engine.Info(c.GetType()).Find(methodName) : null;
+					var mb = c as MonoBehaviour;
+					MethodInfo m = mb != null && !mb.dead ? mb.info.Find(methodName) : null;
 					if (m == null) continue;
 					got = true;
 					ParameterInfo[] ps = m.GetParameters();
 					object[] args = ps.Length == 0 ? null : new[] { value ?? (ps[0].ParameterType.IsValueType ? Activator.CreateInstance(ps[0].ParameterType) : null) };
 					Engine.Call(c, m, args);
 				}
-			if (!got && options == SendMessageOptions.RequireReceiver) Engine.Error("SendMessage " + methodName + " has no receiver!");
+			if (!got && options == SendMessageOptions.RequireReceiver) Debug.LogError("SendMessage " + methodName + " has no receiver!");
 		}
 
 		public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }

@@ -5,7 +5,6 @@ namespace UnityEngine
 {
 	public enum KeyCode
 	{
-		None = 0,
 		JoystickButton0 = 330, JoystickButton1, JoystickButton2, JoystickButton3, JoystickButton4, JoystickButton5, JoystickButton6,
 		JoystickButton7, JoystickButton8, JoystickButton9, JoystickButton10, JoystickButton11, JoystickButton12, JoystickButton13,
 		JoystickButton14, JoystickButton15, JoystickButton16, JoystickButton17, JoystickButton18, JoystickButton19
@@ -21,24 +20,27 @@ namespace UnityEngine
 		public static Vector3 mousePosition { get; private set; }
 		public static string inputString { get; private set; } = "";
 
-		static bool Button(HashSet<string> s, string n)
+		// Keys are "b" + button name, "k" + key code, "m" + mouse button; Fire1/Fire2 are also the mouse buttons.
+		static bool In(HashSet<string> s, string k)
 		{
-			return s.Contains("b" + n) || n == "Fire1" && s.Contains("m0") || n == "Fire2" && s.Contains("m1");
+			return s.Contains(k) || k == "bFire1" && s.Contains("m0") || k == "bFire2" && s.Contains("m1");
 		}
-		public static bool GetButton(string buttonName) { return Button(now, buttonName); }
-		public static bool GetButtonDown(string buttonName) { return Button(now, buttonName) && !Button(before, buttonName); }
-		public static bool GetButtonUp(string buttonName) { return !Button(now, buttonName) && Button(before, buttonName); }
+		static bool Down(string k) { return In(now, k) && !In(before, k); }
+		static bool Up(string k) { return !In(now, k) && In(before, k); }
+		public static bool GetButton(string buttonName) { return In(now, "b" + buttonName); }
+		public static bool GetButtonDown(string buttonName) { return Down("b" + buttonName); }
+		public static bool GetButtonUp(string buttonName) { return Up("b" + buttonName); }
 		public static float GetAxis(string axisName)
 		{
 			float v;
 			return axes.TryGetValue(axisName, out v) ? v : 0f;
 		}
-		public static bool GetKey(KeyCode key) { return now.Contains("k" + (int)key); }
-		public static bool GetKeyDown(KeyCode key) { return now.Contains("k" + (int)key) && !before.Contains("k" + (int)key); }
-		public static bool GetKeyUp(KeyCode key) { return !now.Contains("k" + (int)key) && before.Contains("k" + (int)key); }
-		public static bool GetMouseButton(int button) { return now.Contains("m" + button); }
-		public static bool GetMouseButtonDown(int button) { return now.Contains("m" + button) && !before.Contains("m" + button); }
-		public static bool GetMouseButtonUp(int button) { return !now.Contains("m" + button) && before.Contains("m" + button); }
+		public static bool GetKey(KeyCode key) { return In(now, "k" + (int)key); }
+		public static bool GetKeyDown(KeyCode key) { return Down("k" + (int)key); }
+		public static bool GetKeyUp(KeyCode key) { return Up("k" + (int)key); }
+		public static bool GetMouseButton(int button) { return In(now, "m" + button); }
+		public static bool GetMouseButtonDown(int button) { return Down("m" + button); }
+		public static bool GetMouseButtonUp(int button) { return Up("m" + button); }
 
 		static void Set(string k, bool down) { if (down) held.Add(k); else held.Remove(k); }
 		internal static void SetButton(string name, bool down) { Set("b" + name, down); }

@@ -41,9 +41,8 @@ namespace UnityEngine
 
 	public static class Random
 	{
-		static int s = 1;
 		static System.Random rng = new System.Random(1);
-		public static int seed { get { return s; } set { s = value; rng = new System.Random(value); } }
+		public static int seed { set { rng = new System.Random(value); } }
 		public static float Range(float min, float max) { return min + (max - min) * (float)rng.NextDouble(); }
 		public static int Range(int min, int max) { return max > min ? min + rng.Next(max - min) : min; }
 	}

@@ -60,7 +60,7 @@ namespace UnityEngine
 			root.transform.position = pos ?? src.transform.position;
 			root.transform.rotation = pos.HasValue ? rot : src.transform.rotation;
 			foreach (var kv in new List<KeyValuePair<object, object>>(map))
-				if (kv.Key is Component && !(kv.Key is Transform)) CopyFields(kv.Key, kv.Value, ((Component)kv.Key).GetType(), map);
+				if (kv.Key is Component && !(kv.Key is Transform)) CopyFields(kv.Key, kv.Value, kv.Key.GetType(), map);
 			foreach (GameObject g in gos) Engine.Woke(g);
 			return (Object)map[original];
 		}

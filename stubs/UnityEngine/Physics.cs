@@ -23,7 +23,7 @@ namespace UnityEngine
 		public static Vector3 gravity = new Vector3(0, -9.81f, 0);
 		const int IgnoreRaycast = 1 << 2;
 		static readonly HashSet<long> ignored = new HashSet<long>();
-		static Dictionary<long, Collider[]> touching = new Dictionary<long, Collider[]>();
+		static Dictionary<long, (Collider, Collider)> touching = new Dictionary<long, (Collider, Collider)>();
 		static readonly List<Collider> live = new List<Collider>();
 		static int stamp;
 		static float stampTime = -1;
@@ -227,10 +227,10 @@ namespace UnityEngine
 
 		static bool Over(Collider k, Vector3 p) { return p.x >= k.min.x && p.x <= k.max.x && p.z >= k.min.z && p.z <= k.max.z; }
 
-		// The lowest points of a shape: a box's corners, a capsule's end spheres (or, resting, a wheel's bottom).
-		static int Lows(Collider k, bool rest)
+		// The lowest points of a shape: a box's corners, a capsule's end spheres or a wheel's bottom.
+		static int Lows(Collider k)
 		{
-			if (rest && k is WheelCollider) { pts[0] = ((WheelCollider)k).Bottom; return 1; }
+			if (k is WheelCollider) { pts[0] = ((WheelCollider)k).Bottom; return 1; }
 			if (k.kind == 1) { pts[0] = k.a - Vector3.up * k.r; pts[1] = k.b - Vector3.up * k.r; return 2; }
 			for (int i = 0; i < 8; i++) pts[i] = k.c + k.ax * ((i & 1) == 0 ? k.h.x : -k.h.x) + k.ay * ((i & 2) == 0 ? k.h.y : -k.h.y) + k.az * ((i & 4) == 0 ? k.h.z : -k.h.z);
 			return 8;
@@ -238,10 +238,10 @@ namespace UnityEngine
 		static readonly Vector3[] pts = new Vector3[8];
 
 		// How far the shape reaches below the terrain (negative: clear of it).
-		static float Depth(Collider ground, Collider k, bool rest)
+		static float Depth(Collider ground, Collider k)
 		{
 			float d = float.MinValue;
-			for (int i = Lows(k, rest) - 1; i >= 0; i--)
+			for (int i = Lows(k) - 1; i >= 0; i--)
 				if (Over(ground, pts[i])) d = Mathf.Max(d, ground.terrain.Height(pts[i].x, pts[i].z) - pts[i].y);
 			return d;
 		}
@@ -251,7 +251,7 @@ namespace UnityEngine
 			if (x.kind == 2 || y.kind == 2)
 			{
 				Collider g = x.kind == 2 ? x : y, k = g == x ? y : x;
-				return k.kind != 2 && !(k is WheelCollider) && g.terrain && Depth(g, k, false) > -0.02f;
+				return k.kind != 2 && g.terrain && Depth(g, k) > -0.02f;
 			}
 			if (x.kind == 0 && y.kind == 0) return Boxes(x, y);
 			Collider cap = x.kind == 1 ? x : y, o = cap == x ? y : x;
@@ -293,7 +293,8 @@ namespace UnityEngine
 			foreach (Collider k in Collider.all)
 			{
 				if (!Fresh(k)) continue;
-				live.Add(k);
+				// Wheels only probe the ground below them, as in Unity: they touch and trigger nothing.
+				if (!(k is WheelCollider)) live.Add(k);
 				if (k.kind == 2 && k.terrain) grounds.Add(k);
 				if ((k.body = k.attachedRigidbody) != null) k.body.cols.Add(k);
 			}
@@ -318,7 +319,7 @@ namespace UnityEngine
 				if (w == null) continue;
 				RaycastHit h;
 				w.grounded = Cast(w.transform.position, -w.transform.up, 0, w.radius + w.suspensionDistance + 0.01f, -1, rb, null, out h);
-				w.hit = new WheelHit { point = h.point, normal = h.normal, collider = h.collider };
+				w.hit = new WheelHit { point = h.point, normal = h.normal };
 				if (w.grounded) wheels.Add(w);
 			}
 			float m = rb.mass, inv = hi.x >= lo.x ? (hi - lo).sqrMagnitude / 12 : 0.25f;
@@ -344,7 +345,6 @@ namespace UnityEngine
 				if (j.magnitude > load * dt) j = j.normalized * load * dt;
 				rb.velocity += j / m;
 				if (!rb.freezeRotation) rb.angularVelocity += Vector3.Cross(r, j) / (m * rb.inertia);
-				w.hit.force = load;
 			}
 			foreach (Collider k in rb.cols)
 			{
@@ -376,7 +376,7 @@ namespace UnityEngine
 				if (k.isTrigger) continue;
 				foreach (Collider g in grounds)
 				{
-					float d = Depth(g, k, true);
+					float d = Depth(g, k);
 					if (d > depth) depth = d;
 					body |= d > -0.02f && !(k is WheelCollider);
 				}
@@ -394,11 +394,10 @@ namespace UnityEngine
 			rb.angularVelocity = Vector3.up * rb.angularVelocity.y;
 		}
 
+		// Trigger pairs are keyed by their colliders, collisions by their bodies with the bits flipped (a negative key).
 		static void Contacts()
 		{
-			var now = new Dictionary<long, Collider[]>();
-			// Wheels only probe the ground below them, as in Unity: they touch and trigger nothing.
-			live.RemoveAll(k => k is WheelCollider);
+			var now = new Dictionary<long, (Collider, Collider)>();
 			live.Sort((p, q) => p.min.x.CompareTo(q.min.x));
 			for (int i = 0; i < live.Count; i++)
 			{
@@ -413,35 +412,27 @@ namespace UnityEngine
 					if (ignored.Contains(key) || !Overlap(x, y)) continue;
 					// As in Unity, a collision is reported once for each pair of bodies, however many of their colliders touch.
 					if (!trig) key = ~Key(x.body ? x.body.cols[0] : x, y.body ? y.body.cols[0] : y);
-					if (!now.ContainsKey(key)) now[key] = new[] { x, y, trig ? x : null };
+					if (!now.ContainsKey(key)) now[key] = (x, y);
 				}
 			}
-			var events = new List<Collider[]>();
-			foreach (var e in touching)
-			{
-				Collider[] n;
-				if (!e.Value[0] || !e.Value[1]) continue;
-				if (!now.TryGetValue(e.Key, out n) || (n[2] != null) != (e.Value[2] != null)) events.Add(new[] { e.Value[0], e.Value[1], e.Value[2], null });
-			}
-			foreach (var e in now)
-			{
-				Collider[] o;
-				if (!touching.TryGetValue(e.Key, out o) || (o[2] != null) != (e.Value[2] != null)) events.Add(e.Value);
-			}
+			var was = touching;
 			touching = now;
-			foreach (Collider[] e in events)
-			{
-				string what = (e[2] != null ? "OnTrigger" : "OnCollision") + (e.Length == 4 ? "Exit" : "Enter");
-				Send(e[0], e[1], what);
-				Send(e[1], e[0], what);
-			}
+			foreach (var e in was) if (!now.ContainsKey(e.Key)) Report(e.Key, e.Value, "Exit");
+			foreach (var e in now) if (!was.ContainsKey(e.Key)) Report(e.Key, e.Value, "Enter");
 		}
 
-		static void Send(Collider self, Collider other, string what)
+		static void Report(long key, (Collider a, Collider b) pair, string when)
+		{
+			string what = (key < 0 ? "OnCollision" : "OnTrigger") + when;
+			Send(pair.a, pair.b, what, key < 0);
+			Send(pair.b, pair.a, what, key < 0);
+		}
+
+		static void Send(Collider self, Collider other, string what, bool collision)
 		{
 			if (!self || !other) return;
 			object arg = other;
-			if (what.StartsWith("OnCollision"))
+			if (collision)
 				arg = new Collision { collider = other, relativeVelocity = (other.body ? other.body.impact : Vector3.zero) - (self.body ? self.body.impact : Vector3.zero) };
 			GameObject g = self.gameObject;
 			g.SendMessage(what, arg, SendMessageOptions.DontRequireReceiver);

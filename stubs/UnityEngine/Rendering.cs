@@ -53,7 +53,7 @@ namespace UnityEngine
 		public Shader shader;
 		Dictionary<string, Color> colors = new Dictionary<string, Color> { { "_Color", Color.white } };
 		Dictionary<string, Texture> textures = new Dictionary<string, Texture>();
-		Dictionary<string, Vector2> scales = new Dictionary<string, Vector2>(), offsets = new Dictionary<string, Vector2>();
+		Dictionary<string, Vector2> scales = new Dictionary<string, Vector2>();
 
 		public Material(Shader shader) { this.shader = shader; }
 
@@ -64,7 +64,6 @@ namespace UnityEngine
 			colors = new Dictionary<string, Color>(source.colors);
 			textures = new Dictionary<string, Texture>(source.textures);
 			scales = new Dictionary<string, Vector2>(source.scales);
-			offsets = new Dictionary<string, Vector2>(source.offsets);
 		}
 
 		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
@@ -74,7 +73,7 @@ namespace UnityEngine
 		public void SetTexture(string propertyName, Texture texture) { textures[propertyName] = texture; }
 		public Vector2 GetTextureScale(string propertyName) { Vector2 v; return scales.TryGetValue(propertyName, out v) ? v : Vector2.one; }
 		public void SetTextureScale(string propertyName, Vector2 scale) { scales[propertyName] = scale; }
-		public void SetTextureOffset(string propertyName, Vector2 offset) { offsets[propertyName] = offset; }
+		public void SetTextureOffset(string propertyName, Vector2 offset) { }
 	}
 
 	public enum TextureFormat { ARGB32 }
@@ -92,8 +91,7 @@ namespace UnityEngine
 	{
 		Color[] pixels;
 
-		public Texture2D(int width, int height) { this.width = width; this.height = height; pixels = new Color[width * height]; }
-		public Texture2D(int width, int height, TextureFormat format, bool mipmap) : this(width, height) { }
+		public Texture2D(int width, int height, TextureFormat format, bool mipmap) { this.width = width; this.height = height; pixels = new Color[width * height]; }
 		public void SetPixel(int x, int y, Color color) { pixels[y * width + x] = color; }
 		public Color[] GetPixels() { return (Color[])pixels.Clone(); }
 		public void Apply() { }

@@ -3,8 +3,8 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2, Acceleration = 5 }
-	public enum RigidbodyInterpolation { None, Interpolate, Extrapolate }
+	public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2 }
+	public enum RigidbodyInterpolation { None }
 
 	public class Rigidbody : Component
 	{
@@ -25,14 +25,12 @@ namespace UnityEngine
 		public void AddForce(Vector3 f, ForceMode mode = ForceMode.Force)
 		{
 			if (mode == ForceMode.Force) force += f / mass;
-			else if (mode == ForceMode.Acceleration) force += f;
 			else velocity += mode == ForceMode.Impulse ? f / mass : f;
 		}
 		public void AddForce(float x, float y, float z, ForceMode mode = ForceMode.Force) { AddForce(new Vector3(x, y, z), mode); }
 		public void AddTorque(Vector3 t, ForceMode mode = ForceMode.Force)
 		{
 			if (mode == ForceMode.Force) torque += t / (mass * inertia);
-			else if (mode == ForceMode.Acceleration) torque += t;
 			else angularVelocity += mode == ForceMode.Impulse ? t / (mass * inertia) : t;
 		}
 		public void AddTorque(float x, float y, float z, ForceMode mode = ForceMode.Force) { AddTorque(new Vector3(x, y, z), mode); }

@@ -9,10 +9,7 @@ namespace UnityEngine
 		public float sqrMagnitude { get { return x * x + y * y; } }
 		public Vector2 normalized { get { float m = Mathf.Sqrt(sqrMagnitude); return m > 1e-5f ? this / m : new Vector2(0, 0); } }
 		public static float Dot(Vector2 a, Vector2 b) { return a.x * b.x + a.y * b.y; }
-		public static Vector2 operator *(Vector2 a, float d) { return new Vector2(a.x * d, a.y * d); }
 		public static Vector2 operator /(Vector2 a, float d) { return new Vector2(a.x / d, a.y / d); }
-		public static implicit operator Vector2(Vector3 v) { return new Vector2(v.x, v.y); }
-		public static implicit operator Vector3(Vector2 v) { return new Vector3(v.x, v.y, 0); }
 		public override string ToString() { return "(" + Mathf.F1(x) + ", " + Mathf.F1(y) + ")"; }
 	}
 
@@ -51,12 +48,13 @@ namespace UnityEngine
 			float ma = a.magnitude, mb = b.magnitude;
 			if (ma < 1e-5f || mb < 1e-5f) return Lerp(a, b, t);
 			Vector3 axis = Cross(a, b);
+			float angle = (float)(System.Math.Atan2(axis.magnitude, Dot(a, b)) * 180 / System.Math.PI);
 			if (axis.sqrMagnitude < 1e-12f)
 			{
 				if (Dot(a, b) > 0) return Lerp(a, b, t);
 				axis = Cross(a, Mathf.Abs(a.x) < 0.9f * ma ? right : up);
 			}
-			return Quaternion.AngleAxis((float)(System.Math.Atan2(Cross(a, b).magnitude, Dot(a, b)) * 180 / System.Math.PI) * t, axis) * (a / ma) * Mathf.Lerp(ma, mb, t);
+			return Quaternion.AngleAxis(angle * t, axis) * (a / ma) * Mathf.Lerp(ma, mb, t);
 		}
 		public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
 		public static Vector3 operator -(Vector3 a, Vector3 b) { return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z); }
