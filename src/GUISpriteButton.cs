@@ -19,7 +19,7 @@ public class GUISpriteButton : GUISprite {
 	
 	//point in screen pixels from the top-left; hidden buttons take no clicks
 	internal bool Under(Vector2 point){
-		return !hidden && point.x >= frame.x && point.x < frame.x + frame.width && point.y >= frame.y && point.y < frame.y + frame.height;
+		return !hidden && frame.Contains(point);
 	}
 	
 	internal void Highlight(bool on){

@@ -59,8 +59,8 @@ namespace UnityEngine
 			kind = 1;
 			a = transform.TransformPoint(p); b = p == q ? a : transform.TransformPoint(q); r = radius;
 			Vector3 e = new Vector3(r, r, r);
-			min = new Vector3(Mathf.Min(a.x, b.x), Mathf.Min(a.y, b.y), Mathf.Min(a.z, b.z)) - e;
-			max = new Vector3(Mathf.Max(a.x, b.x), Mathf.Max(a.y, b.y), Mathf.Max(a.z, b.z)) + e;
+			min = Vector3.Min(a, b) - e;
+			max = Vector3.Max(a, b) + e;
 		}
 
 		protected float MaxScale(int skip)

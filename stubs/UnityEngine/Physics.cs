@@ -104,7 +104,7 @@ namespace UnityEngine
 			if (d == Vector3.zero) return false;
 			mask &= ~IgnoreRaycast;
 			bool got = false;
-			Vector3 e = o + d * Mathf.Min(maxD, 1e5f), lo = new Vector3(Mathf.Min(o.x, e.x), Mathf.Min(o.y, e.y), Mathf.Min(o.z, e.z)), hi = new Vector3(Mathf.Max(o.x, e.x), Mathf.Max(o.y, e.y), Mathf.Max(o.z, e.z));
+			Vector3 e = o + d * Mathf.Min(maxD, 1e5f), lo = Vector3.Min(o, e), hi = Vector3.Max(o, e);
 			foreach (Collider k in Candidates())
 			{
 				if (!Fresh(k) || !Near(k.min, k.max, lo, hi, rad) || (mask & 1 << k.gameObject.layer) == 0 || skip != null && (k.isTrigger || k.body == skip)) continue;
@@ -314,7 +314,7 @@ namespace UnityEngine
 			foreach (Collider k in rb.cols)
 			{
 				if (k.isTrigger) continue;
-				for (int i = 0; i < 3; i++) { lo[i] = Mathf.Min(lo[i], k.min[i]); hi[i] = Mathf.Max(hi[i], k.max[i]); }
+				lo = Vector3.Min(lo, k.min); hi = Vector3.Max(hi, k.max);
 				var w = k as WheelCollider;
 				if (w == null) continue;
 				RaycastHit h;
