@@ -229,8 +229,7 @@ public class RocketLauncher : MonoBehaviour
 	
 	void DropMine ()
 	{
-		// mineTimeout limits how often mines drop; a mine is placed but the mines count is not
-		// lowered here.
+		// mineTimeout limits how often mines drop; each placed mine lowers the mines count.
 		if (mineTimer >= mineTimeout) {
 			mineTimer = 0; 
 			GameObject mine = (GameObject)GameObject.Instantiate (mineObject,
@@ -238,6 +237,8 @@ public class RocketLauncher : MonoBehaviour
 		                                                      Quaternion.Euler (270, 0, Random.Range (0, 360)));
 			// The mine takes this vehicle's team.
 			mine.GetComponent<LandMine> ().team = GetComponent<Player> ().team;
+			mines--;
+			GUIManager.Instance.ChangeAmmoCount (mines, (float)mines / (float)mineCount);
 		}
 	}
 	

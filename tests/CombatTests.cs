@@ -6,7 +6,7 @@ using Xunit;
 
 public class CombatTests : SceneTest
 {
-	[Fact] // Job 11: the MSV drives, fires rockets, Special switches to land mines and Fire1 drops one.
+	[Fact] // Job 11: the MSV drives, fires rockets, Special switches to land mines and Fire1 drops them until none is left.
 	public void MsvDrivesFiresRocketsAndDropsMines()
 	{
 		Play();
@@ -24,6 +24,12 @@ public class CombatTests : SceneTest
 		Run("press Fire1");
 		LandMine mine = All<LandMine>().Single(m => m.team == 1);
 		Assert.True((mine.transform.position - msv.position).magnitude < 1);
+		Assert.Equal(4, Ammo);
+		Run("hold Fire1", "wait 4.5", "release Fire1");
+		Assert.Equal(0, Ammo);
+		Assert.Equal(5, All<LandMine>().Count(m => m.team == 1));
+		Assert.Contains("Out of ammo.", Run("wait 1.5", "hold Fire1", "wait 0.1", "release Fire1", "screen"));
+		Assert.Equal(5, All<LandMine>().Count(m => m.team == 1));
 	}
 
 	[Fact] // Job 12: the lifter takes off, fires, grabs the jeep below, carries and drops it, lands on the heliport.
