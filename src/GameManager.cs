@@ -205,6 +205,10 @@ public class GameManager : MonoBehaviour {
 		string[] datas = textAsset.text.Split('*');
 		yield return new WaitForEndOfFrame();
 		if(textDisplay)textDisplay.text += "\nAdding trees...";
+		string[] terrainSize = datas[4].Split(',');
+		// The size must be set before the trees are added and the heights are applied.
+		// TextureTerrain's tilt limits also use size.x and size.y.
+		Terrain.activeTerrain.terrainData.size = new Vector3(float.Parse(terrainSize[0], nfi), float.Parse(terrainSize[1], nfi), float.Parse(terrainSize[2], nfi));
 		//Add the trees for the map
 		
 		AddTrees(datas[0]);
@@ -222,10 +226,6 @@ public class GameManager : MonoBehaviour {
 		//Set terrain info
 		yield return new WaitForEndOfFrame();
 		if(textDisplay)textDisplay.text += "\nTerraforming...";
-		string[] terrainSize = datas[4].Split(',');
-		// The size must be set before the heights are applied. TextureTerrain's tilt limits also
-		// use size.x and size.y.
-		Terrain.activeTerrain.terrainData.size = new Vector3(float.Parse(terrainSize[0], nfi), float.Parse(terrainSize[1], nfi), float.Parse(terrainSize[2], nfi));
 		
 		//Generate terrain from raw data
 		

@@ -7,9 +7,10 @@ using Xunit;
 
 public class LevelTests : SceneTest
 {
-	[Fact] // Job 5: the loading lines show, then the level file's trees, scenery with teams, spawn points, heights, splat maps and radar image are in place and play starts; a restart replaces the old level.
+	[Fact] // Job 5: the loading lines show, then the level file's trees, scenery with teams, spawn points, heights, splat maps and radar image are in place and play starts; a restart replaces the old level; a tree of level 1, loaded after level 0, breaks.
 	public void LevelLoads()
 	{
+		File.WriteAllText(prefs, "levelScore0\t140\n");
 		string s = Boot(1, "wait 8", "click Play", "wait 1", "click Level0", "click Play", "wait 2", "screen");
 		Assert.Contains("text 25,200 Loading Level...", s);
 		Assert.Contains("Clearing current level...\\nLoading new level data...\\nAdding trees...\\nBuilding objects...\\nCreating players...\\nTerraforming...\\nPainting terrain...\\nGenerating water...\\nLoad complete.", s);
@@ -20,6 +21,13 @@ public class LevelTests : SceneTest
 		Run("press Escape", "click Restart", "wait 6");
 		Assert.Equal(GUIManager.Mode.InGame, GUIManager.Instance.mode);
 		Level();
+		Dismiss();
+		Run("press Escape", "click Quit", "wait 3", "click Play", "wait 1", "click Level1", "click Play", "wait 8");
+		TerrainData d = Terrain.activeTerrain.terrainData;
+		Vector3 at = Vector3.Scale(d.treeInstances[0].position, new Vector3(300, 0, 300));
+		for (int i = 0; i < 2; i++) Shoot(at + new Vector3(2, 30 + i, 0), at + Vector3.right * 2);
+		Run("wait 1");
+		Assert.Equal(Vector3.zero, d.treeInstances[0].position);
 	}
 
 	static void Level()
