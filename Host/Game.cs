@@ -93,6 +93,10 @@ namespace Host
 					if (g) g.SendMessage(p[1], p.Length > 2 ? p[2] : null);
 					else w.WriteLine("no object " + p[0]);
 					break;
+				case "other": // another player on the same in-process server creates the room if it is missing and joins it
+					PlayerIOClient.PlayerIO.Connect("YOUR_GAME_ID", "public", "Other", null,
+						client => client.Multiplayer.CreateJoinRoom(rest, "GameRoom", true, null, null, connection => { }, error => { }), error => { });
+					break;
 				case "screen": Print(w); break;
 				case "where":
 					Transform t = null;
