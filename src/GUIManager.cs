@@ -456,7 +456,7 @@ public class GUIManager : MonoBehaviour{
 				vehicleCounters = new GUIText[5];
 				for (int i=0; i<5; i++){
 					GUISpriteUI.instance.addSprite(new Rect(10+i*47, 0,34,29), new UVRect(i*34,0, 34, 29, tSize), 0);
-					vehicleCounters[i] = CreateText(PlayerData.Instance.vehicleCounts[i].ToString(),dustHome14, 44+47*i, 6);
+					vehicleCounters[i] = CreateText(PlayerData.Instance.currentVehicleCounts[i].ToString(),dustHome14, 44+47*i, 6);
 				}
 				
 				//bottom divider
@@ -1089,6 +1089,8 @@ public class GUIManager : MonoBehaviour{
 		// Escape pauses only in game and never while a tutorial message is showing.
 		if (mode == Mode.InGame && !MessageManager.Instance.tutorialOn && InputManager.GetButtonDown(InputManager.ButtonAction.Escape))
 			PauseGame();
+		if (mode == Mode.InGame && !MessageManager.Instance.tutorialOn && !PlayerData.Instance.gamePaused && InputManager.GetButtonDown(InputManager.ButtonAction.ChangeCamera))
+			CameraManager.Instance.ChangeView();
 		
 		if (mode == Mode.InGame && !PlayerData.Instance.gamePaused){
 			//sneak up on score

@@ -1,6 +1,7 @@
 // Jobs 18 and 19: pause and tutorial pause, notices, radar, satellite view, time of day and music; the sprite UI's rules.
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using Host;
 using UnityEngine;
 using Xunit;
@@ -9,7 +10,7 @@ public class UiTests : SceneTest
 {
 	static GUIManager.Mode Mode { get { return GUIManager.Instance.mode; } }
 
-	[Fact] // Job 18: the tutorial message pauses until a click; Escape or the quit button pause: Continue, Options and Back, Restart, Quit.
+	[Fact] // Job 18: the tutorial message pauses until a click; Escape or the quit button pause: Continue (a lost jeep stays counted), Options and Back, Restart, Quit.
 	public void Pause_TutorialEscapeQuitButtonAndChoices()
 	{
 		StartLevel(0);
@@ -21,6 +22,7 @@ public class UiTests : SceneTest
 		Run("click 100 100");
 		Assert.False(MessageManager.Instance.tutorialOn);
 		Assert.Equal(1, Time.timeScale);
+		G("Jeep").SendMessage("Hit", 100f);
 		s = Run("press Escape", "screen");
 		foreach (string b in new[] { "Continue", "Restart", "Options", "Quit" }) Assert.Contains("button " + b + " ", s);
 		Assert.True(PlayerData.Instance.gamePaused);
@@ -32,6 +34,8 @@ public class UiTests : SceneTest
 		Run("click Continue");
 		Assert.Equal(GUIManager.Mode.InGame, Mode);
 		Assert.Equal(1, Time.timeScale);
+		Assert.Equal("1", ((GUIText[])typeof(GUIManager).GetField("vehicleCounters", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(GUIManager.Instance))[0].text);
+		Run("wait 10"); // the jeep's respawn
 		Run("click 934 16");
 		Assert.Equal(GUIManager.Mode.Paused, Mode);
 		float before = TimeManager.Instance.timer;

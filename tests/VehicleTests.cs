@@ -1,4 +1,4 @@
-// Jobs 7-10 and 13 on Host's level 0: on foot, jeep, helicopter, tank, leaving a vehicle and a vehicle's death.
+// Jobs 7-10, 13 and 24 on Host's level 0: on foot, jeep, helicopter, tank, leaving a vehicle, a vehicle's death and the camera view.
 using UnityEngine;
 using Xunit;
 
@@ -219,5 +219,18 @@ public class VehicleTests : SceneTest
 		Assert.False(One<Jeep>());
 		Assert.Contains("Jeep respawned.", Run("wait 0.8", "screen"));
 		Assert.Equal(new Vector3(256, 80), Flat(One<Jeep>().transform.position));
+	}
+
+	[Fact] // Job 24: ChangeCamera zooms the follow camera out on foot, the jeep keeps it out, a second press zooms back in.
+	public void CameraViewToggles()
+	{
+		Play();
+		SmoothFollow sm = Camera.main.GetComponent<SmoothFollow>();
+		Run("press ChangeCamera", "wait 1.5");
+		Assert.Equal(new Vector2(22, 18), new Vector2(sm.height, sm.distance));
+		Enter("Jeep", 1.5f);
+		Assert.Equal(new Vector2(22, 18), new Vector2(sm.height, sm.distance));
+		Run("press ChangeCamera", "wait 1.5");
+		Assert.Equal(new Vector2(14, 12), new Vector2(sm.height, sm.distance));
 	}
 }
