@@ -125,9 +125,7 @@ public class CombatTests : SceneTest
 		Run("wait 1");
 		Assert.Null(G("Building"));
 		Assert.NotNull(G("Scorch"));
-		Vector3 at = Vector3.Scale(Terrain.activeTerrain.terrainData.treeInstances[0].position, new Vector3(500, 0, 500));
-		for (int i = 0; i < 2; i++) Shoot(at + new Vector3(2, 30 + i, 0), at + Vector3.right * 2);
-		Run("wait 1");
+		ShootFirstTree();
 		Assert.NotNull(G("Broken Tree"));
 		Assert.Equal(Vector3.zero, Terrain.activeTerrain.terrainData.treeInstances[0].position);
 		Transform mine = All<LandMine>().Single().transform;

@@ -23,11 +23,8 @@ public class LevelTests : SceneTest
 		Level();
 		Dismiss();
 		Run("press Escape", "click Quit", "wait 3", "click Play", "wait 1", "click Level1", "click Play", "wait 8");
-		TerrainData d = Terrain.activeTerrain.terrainData;
-		Vector3 at = Vector3.Scale(d.treeInstances[0].position, new Vector3(300, 0, 300));
-		for (int i = 0; i < 2; i++) Shoot(at + new Vector3(2, 30 + i, 0), at + Vector3.right * 2);
-		Run("wait 1");
-		Assert.Equal(Vector3.zero, d.treeInstances[0].position);
+		ShootFirstTree();
+		Assert.Equal(Vector3.zero, Terrain.activeTerrain.terrainData.treeInstances[0].position);
 	}
 
 	static void Level()

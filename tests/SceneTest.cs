@@ -65,7 +65,13 @@ public abstract class SceneTest : IDisposable
 	// The HUD text a player reads (ammoText, healthText, ammoName, vehicleName ...).
 	protected static string Hud(string field)
 	{
-		return ((GUIText)typeof(GUIManager).GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(GUIManager.Instance)).text;
+		return HudField<GUIText>(field).text;
+	}
+
+	// A private field of the HUD (a GUIText, or vehicleCounters' GUIText[]).
+	protected static T HudField<T>(string field)
+	{
+		return (T)typeof(GUIManager).GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(GUIManager.Instance);
 	}
 
 	protected static int Ammo { get { return int.Parse(Hud("ammoText")); } }
@@ -106,6 +112,15 @@ public abstract class SceneTest : IDisposable
 	protected static void Shoot(Vector3 from, Vector3 at)
 	{
 		Object.Instantiate(G("Tank").GetComponent<TankCannon>().shell, from, Quaternion.LookRotation(at - from));
+	}
+
+	// Two shells fired down at the loaded level's first tree, at its place scaled by the terrain's size.
+	protected void ShootFirstTree()
+	{
+		TerrainData d = Terrain.activeTerrain.terrainData;
+		Vector3 at = Vector3.Scale(d.treeInstances[0].position, new Vector3(d.size.x, 0, d.size.z));
+		for (int i = 0; i < 2; i++) Shoot(at + new Vector3(2, 30 + i, 0), at + Vector3.right * 2);
+		Run("wait 1");
 	}
 
 	public void Dispose()

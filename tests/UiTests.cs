@@ -1,7 +1,6 @@
 // Jobs 18 and 19: pause and tutorial pause, notices, radar, satellite view, time of day and music; the sprite UI's rules.
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using Host;
 using UnityEngine;
 using Xunit;
@@ -34,7 +33,7 @@ public class UiTests : SceneTest
 		Run("click Continue");
 		Assert.Equal(GUIManager.Mode.InGame, Mode);
 		Assert.Equal(1, Time.timeScale);
-		Assert.Equal("1", ((GUIText[])typeof(GUIManager).GetField("vehicleCounters", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(GUIManager.Instance))[0].text);
+		Assert.Equal("1", HudField<GUIText[]>("vehicleCounters")[0].text);
 		Run("wait 10"); // the jeep's respawn
 		Run("click 934 16");
 		Assert.Equal(GUIManager.Mode.Paused, Mode);
