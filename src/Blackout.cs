@@ -53,10 +53,12 @@ public class Blackout : MonoBehaviour {
 			yield return new WaitForEndOfFrame();
 		}
 		fading = false;
-		// The handler is cleared after running, so each SetCallback fires at most once.
+		// The handler is cleared before running, so each SetCallback fires at most once and the
+		// handler may set the next one.
 		if(callback != null){
-			callback();
+			OnFadeFinished done = callback;
 			callback = null;
+			done();
 		}
 	}
 

@@ -16,14 +16,11 @@ public class FlagPickup : MonoBehaviour {
 		if(collision.collider.tag != "Player") return;
 		if(collision.collider.GetComponent<Jeep>() == null) return;
 		
-		// Freeze the flag.
-		rigidbody.isKinematic = true;
-		// This runs for either team's jeep, so even the own-team flag is left kinematic and a
-		// trigger.
-		collider.isTrigger = true;
-		
 		// Only pickups for the other team.
 		if(collision.collider.GetComponent<Player>().team != team) {
+			// Freeze the flag.
+			rigidbody.isKinematic = true;
+			collider.isTrigger = true;
 			SoundManager.Instance.PlayOneShot(SoundManager.Instance.pickupFlag);
 			MessageManager.Instance.AddMessage("Flag retreived... Return to base.");
 			GetComponent<AttachedTo>().target = collision.collider.transform.FindChild("flagHolder");

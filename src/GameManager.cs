@@ -660,9 +660,9 @@ public class GameManager : MonoBehaviour {
 	}
 	
 	public void Respawn(PlayerData.Vehicles vehicle){
-		// A respawn starts only while vehicleCounts for that vehicle is above zero. GameOver
+		// A respawn starts only while currentVehicleCounts for that vehicle is above zero. GameOver
 		// happens only when the player on foot has none left.
-		if(PlayerData.Instance.vehicleCounts[(int)vehicle] > 0) StartCoroutine(RespawnCoroutine(vehicle));
+		if(PlayerData.Instance.currentVehicleCounts[(int)vehicle] > 0) StartCoroutine(RespawnCoroutine(vehicle));
 		else if(vehicle == PlayerData.Vehicles.OnFoot) GameOver();
 	}
 	

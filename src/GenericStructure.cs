@@ -11,6 +11,7 @@ public class GenericStructure : MonoBehaviour {
 	public GameObject destroyMe;
 	public GenericStructure[] othersToGib;
 	public Object scorch;
+	bool gibbed = false;
 	
 	// Called when this surface is shot.
 	public void Hit(float damage) {
@@ -18,8 +19,9 @@ public class GenericStructure : MonoBehaviour {
 		// Remove the health.
 		health = health - damage;
 		
-		// If out of health, do gib and vanish.
-		if(health <= 0) {
+		// If out of health, do gib and vanish, once: a second hit or a link back does nothing.
+		if(health <= 0 && !gibbed) {
+			gibbed = true;
 			
 			// Instance on a gib.
 			if(gib) {

@@ -300,7 +300,7 @@ public class Grabber : MonoBehaviour {
 						Destroy(landingSpot.gameObject);
 						potentialTarget.transform.parent = transform;
 						state = State.InAir;
-					} else
+					} else if(audio.clip != lifterLand)
 					{
 						audio.clip = lifterLand;
 						audio.loop = false;
@@ -326,7 +326,8 @@ public class Grabber : MonoBehaviour {
 			{
 				if(health < maxHealth) 
 				{
-					health += healthRegain * Time.deltaTime;
+					health = Mathf.Min(health + healthRegain * Time.deltaTime, maxHealth);
+					GUIManager.Instance.ChangeHealth(health/maxHealth);
 				}
 				rearmingTimer += Time.deltaTime;
 				if(rearmingTimer > rearmingTimeout)
@@ -341,6 +342,7 @@ public class Grabber : MonoBehaviour {
 						{
 							cannons = cannonCount;
 						}
+						GUIManager.Instance.ChangeAmmoCount(cannons, (float)cannons/(float)cannonCount);
 					}
 				}
 				// Only full forward input (exactly 1) starts take-off.
@@ -526,6 +528,9 @@ public class Grabber : MonoBehaviour {
 				// lifter.
 				potentialTarget.rigidbody.isKinematic = true;
 				potentialTarget.collider.isTrigger = true;
+				// The descent uses landingSpot, so a heliport entered before cannot land the lifter
+				// while it carries.
+				inHeliport = false;
 				foreach(TireTrack track in potentialTarget.transform.GetComponentsInChildren<TireTrack>())
 				{
 					track.emit = false;

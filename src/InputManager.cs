@@ -197,11 +197,12 @@ public class InputManager : MonoBehaviour {
 		case ControlMethod.XBOX360 :
 			switch(action) {
 			case ButtonAction.Fire1 :
-				// Fires on every frame the latched trigger sits below its midpoint, not only once.
-				return Input.GetAxis("JoyAxis6") < 0 && xboxRightTriggerDown;
+				// The release frame: the trigger is back at rest while the latch is still set, as
+				// the press frame is the first pull while it is still clear.
+				return Input.GetAxis("JoyAxis6") == -1f && xboxRightTriggerDown;
 				break;
 			case ButtonAction.Fire2 :
-				return Input.GetAxis("JoyAxis5") < 0 && xboxLeftTriggerDown;
+				return Input.GetAxis("JoyAxis5") == -1f && xboxLeftTriggerDown;
 				break;				
 			case ButtonAction.StrafeLeft :
 				return Input.GetKeyUp(KeyCode.JoystickButton13);

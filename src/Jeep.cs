@@ -148,7 +148,7 @@ public class Jeep : MonoBehaviour {
 		
 		// Skipped when already activated, so a second Activate does not replay the start sound.
 		if (!activated) {
-			StartCoroutine(CarStarted());
+			StartCoroutine("CarStarted");
 		}  
 	}
 	
@@ -184,6 +184,8 @@ public class Jeep : MonoBehaviour {
 	}
 	
 	public void Deactivate() {
+		// A start clip still playing is cut short, so the jeep is not activated after leaving it.
+		StopCoroutine("CarStarted");
 		activated = false;
 		transform.FindChild("EngineSound").audio.Stop();
 		transform.FindChild("TiresSound").audio.Stop();

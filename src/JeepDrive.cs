@@ -217,7 +217,7 @@ public class JeepDrive : MonoBehaviour {
 	
 	public void HandleMotor(float steer, float accel)
 	{
-		float dT = Time.fixedDeltaTime;
+		float dT = Time.deltaTime;
         bool reverseThrust = false;
 
         // Negative accel means brake: brakeTorque is applied and drive torque is zeroed.
@@ -232,8 +232,8 @@ public class JeepDrive : MonoBehaviour {
         float accumrpm = 0;
         int wheelcount = 0;
         
-		// Side grip falls as speed rises. At zero speed this is infinity.
-		friction = 0.4f / speed;
+		// Side grip falls as speed rises; up to 0.4 m/s it is the full grip of 1.
+		friction = Mathf.Min(0.4f / speed, 1f);
 
 		//spin colliders and accumulate RPM's
 		foreach(WheelData w in wheels) {

@@ -320,7 +320,7 @@ public class Man : MonoBehaviour
 				animation.Blend ("gunshootbent", 0);
 			}
 		}
-		if (InputManager.GetButtonDown (InputManager.ButtonAction.EnterVehicle) && vehicleToEnter != null)
+		if (playerControl && InputManager.GetButtonDown (InputManager.ButtonAction.EnterVehicle) && vehicleToEnter != null)
 			EnterVehicle ();
 		if (transform.position.y < PlayerData.Instance.deathYZone) {
 			Die ();

@@ -19,6 +19,7 @@ public class ManAI : MonoBehaviour
 	public AIState state;
 	Man trooperScript;
 	Vector3 target, startPoint, currentTarget;
+	GameObject marker;
 	public float targetCheckTime;
 	bool ready;
 	
@@ -49,8 +50,9 @@ public class ManAI : MonoBehaviour
 	{
 		// Needs SetWaypoints called first with at least one point.
 		target = waypoints [Random.Range (0, waypoints.Length)];
-		GameObject temp = new GameObject ("Target");
-		temp.transform.position = target;
+		// One marker a soldier, moved to each new target.
+		if (marker == null) marker = new GameObject ("Target");
+		marker.transform.position = target;
 		currentTarget = target;
 	}
 	

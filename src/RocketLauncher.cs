@@ -150,9 +150,8 @@ public class RocketLauncher : MonoBehaviour
 							GUIManager.Instance.ChangeAmmoCount (rockets, (float)rockets / (float)rocketCount);
 						}
 					} else { 
-						SoundManager.Instance.PlayOneShot (SoundManager.Instance.lowAmmo);
-						// The flag, cleared one second later, limits the Out of ammo message to
-						// one per second.
+						// The flag, cleared one second later, limits the Out of ammo sound and
+						// message to one per second.
 						if (!playingLowAmmoSound) {
 							playingLowAmmoSound = true; 
 							SoundManager.Instance.PlayOneShot (SoundManager.Instance.lowAmmo);
@@ -164,7 +163,6 @@ public class RocketLauncher : MonoBehaviour
 					if (mines > 0) {
 						DropMine ();
 					} else { 
-						SoundManager.Instance.PlayOneShot (SoundManager.Instance.lowAmmo);
 						if (!playingLowAmmoSound) {
 							playingLowAmmoSound = true; 
 							SoundManager.Instance.PlayOneShot (SoundManager.Instance.lowAmmo);

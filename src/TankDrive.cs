@@ -13,7 +13,7 @@ public enum JWheelType {
 
 /// <summary>
 /// This is a four-wheel-collider drive. Turning comes from opposite motor torque on the left and
-/// right wheels, and HandleMotor is expected once per physics step.
+/// right wheels, and HandleMotor runs once a frame, scaled by Time.deltaTime.
 /// </summary>
 public class TankDrive : MonoBehaviour {
 	public Transform[] visibleWheels;
@@ -298,7 +298,7 @@ public class TankDrive : MonoBehaviour {
 
     public void HandleMotor(float steer, float accel)
     {
-        var dt = Time.fixedDeltaTime;
+        var dt = Time.deltaTime;
 
         // At most one shift happens per call. Pulling back in first enters reverse, and pushing
         // forward in reverse returns to first. Otherwise it shifts up above shiftUpRPM, or down
@@ -386,7 +386,7 @@ public class TankDrive : MonoBehaviour {
 
         float targetRPM = Mathf.Abs(wheelRPM * gears[currentGear]);
 
-        // Motor rpm is slew-limited per call. At a 0.02 s step the defaults allow +10 or -20 rpm,
+        // Motor rpm is slew-limited per second of game time (the defaults allow +500 or -1000 rpm),
         // and the result is then capped at 6500.
         motorRPM = Mathf.Clamp(targetRPM, motorRPM - maxRPMDecrease * dt, motorRPM + maxRPMIncrease * dt);
 

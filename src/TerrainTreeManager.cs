@@ -46,7 +46,7 @@ public class TerrainTreeManager : MonoBehaviour {
 		
 		bool hitTree = false;
 		
-		position *= oneOverTSize;
+		position = Vector3.Scale(position, new Vector3(oneOverTSize, 0, 1/Terrain.activeTerrain.terrainData.size.z));
 		
 		for (int t = 0; t < trees.Length; t++) {
 			if (treeHealths[t] > 0) {
@@ -59,9 +59,9 @@ public class TerrainTreeManager : MonoBehaviour {
 							if (treeHealths[t] <= 0) {
 								
 								RaycastHit info;
-								// Casts down from the tree's world position against layer 9 to
-								// find the ground point for the broken tree.
-								Physics.Raycast(trees[t].position * Terrain.activeTerrain.terrainData.size.x, Vector3.down, out info, 2000, (1<<9));
+								// Casts down from above the tree's world position against layer 9
+								// to find the ground point for the broken tree.
+								Physics.Raycast(Vector3.Scale(trees[t].position, Terrain.activeTerrain.terrainData.size) + Vector3.up * 10, Vector3.down, out info, 2000, (1<<9));
 								
 								GameObject brokentree = (GameObject)Instantiate(PrefabFactory.Instance.trees[trees[t].prototypeIndex], info.point, Quaternion.identity);
 								

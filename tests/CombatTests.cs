@@ -32,7 +32,7 @@ public class CombatTests : SceneTest
 		Assert.Equal(5, All<LandMine>().Count(m => m.team == 1));
 	}
 
-	[Fact] // Job 12: the lifter takes off, fires, grabs the jeep below, carries and drops it, lands on the heliport.
+	[Fact] // Job 12: the lifter takes off, fires, grabs the jeep below at a heliport's edge and carries it without landing there, drops it, then lands on the heliport once, heals and rearms.
 	public void LifterCarriesJeepAndLandsOnHeliport()
 	{
 		Play();
@@ -42,26 +42,36 @@ public class CombatTests : SceneTest
 		Assert.True(lifter.position.y > y + 5);
 		Run("hold Fire1", "wait 1", "release Fire1");
 		Assert.True(Ammo < 60);
+		lifter.SendMessage("Hit", 10f);
+		Heliport port = G("Heliport").GetComponent<Heliport>();
 		Transform jeep = G("Jeep").transform;
+		jeep.position = port.transform.position + new Vector3(4, 1, 0);
+		Run("wait 0.5");
 		Vector3 p = jeep.position;
 		lifter.position = p + Vector3.up * 8;
-		Run("wait 0.2", "press Special", "wait 4");
+		Run("wait 0.2", "press Special", "wait 9");
 		Assert.Equal(lifter, jeep.parent);
 		Assert.True(jeep.position.y > p.y + 3);
-		Run("axis Vertical 1", "wait 2", "axis Vertical 0");
+		Run("axis Vertical 1", "wait 3", "axis Vertical 0");
 		Assert.True(jeep.position.z > p.z + 5);
 		Run("press Special", "wait 3");
 		Assert.Null(jeep.parent);
 		Assert.True(jeep.position.y < p.y + 0.5f);
-		Heliport port = G("Heliport").GetComponent<Heliport>();
-		Steer(port.transform.position, 3);
-		Run("wait 12");
+		Run("axis Vertical -1");
+		Until(() => lifter.position.z < 128, 10);
+		Run("axis Vertical 0");
+		Until(() => lifter.audio.clip == lifter.GetComponent<Grabber>().lifterLand, 10);
+		Run("wait 1.5");
+		Assert.False(lifter.audio.isPlaying);
+		Run("wait 8");
 		Assert.Equal(lifter, port.occupiedBy);
 		Assert.True((lifter.position - port.transform.FindChild("LandingSpot").position).magnitude < 0.5f);
 		Assert.Equal(100, lifter.GetComponent<FuelTank>().fuel);
+		Assert.Equal(60, Ammo);
+		Assert.Equal("100", Hud("healthText"));
 	}
 
-	[Fact] // Job 14: barracks soldiers patrol, attack a player within reach and run from one too close.
+	[Fact] // Job 14: barracks soldiers patrol, each keeping one target marker, attack a player within reach and run from one too close.
 	public void SoldiersPatrolAttackAndEvade()
 	{
 		Play();
@@ -70,6 +80,11 @@ public class CombatTests : SceneTest
 		Run("wait 1");
 		Assert.Equal(ManAI.AIState.Patrol, s.state);
 		Assert.True((s.transform.position - p).magnitude > 0.5f);
+		ManAI guard = ((GameObject)Object.Instantiate(PrefabFactory.Instance.aiSoldier, p, Quaternion.identity)).GetComponent<ManAI>();
+		guard.barracks = s.barracks;
+		guard.SetWaypoints(new[] { p });
+		Run("wait 1");
+		Assert.Equal(All<ManAI>().Length, All<Transform>().Count(t => t.name == "Target"));
 		Active.position = s.transform.position + new Vector3(0, 0.5f, -15);
 		Run("wait 1");
 		Assert.Equal(ManAI.AIState.Attack, s.state);
@@ -114,17 +129,17 @@ public class CombatTests : SceneTest
 		Assert.NotEmpty(All<Projectile>());
 	}
 
-	[Fact] // Job 15: shells break the building and a tree (on a restarted level too), an enemy mine kills the trooper.
+	[Fact] // Job 15: shells break the building (once, though four hit it at the same time) and a tree (on a restarted level too), an enemy mine kills the trooper.
 	public void MinesBuildingsAndTreesBreak()
 	{
 		Play();
 		Run("press Escape", "click Restart", "wait 5");
 		Dismiss();
 		Vector3 b = G("Building").transform.position;
-		for (int i = 0; i < 3; i++) Shoot(b + new Vector3(-20, 3 + i, 0), b + Vector3.up * (3 + i));
+		for (int i = 0; i < 4; i++) Shoot(b + new Vector3(-20, 3 + i, 0), b + Vector3.up * (3 + i));
 		Run("wait 1");
 		Assert.Null(G("Building"));
-		Assert.NotNull(G("Scorch"));
+		Assert.Single(All<DestroyAfter>(), d => d.name == "Scorch(Clone)");
 		ShootFirstTree();
 		Assert.NotNull(G("Broken Tree"));
 		Assert.Equal(Vector3.zero, Terrain.activeTerrain.terrainData.treeInstances[0].position);

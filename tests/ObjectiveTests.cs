@@ -16,7 +16,7 @@ public class ObjectiveTests : SceneTest
 		return Sprites(s => s.width == 51 && Mathf.Abs(s.uvFrame.lowerLeftUV.x - u) < 1e-4f).Length;
 	}
 
-	[Fact] // Job 16: the HQ falls and shows the flag, which returns when it falls; the jeep takes it home: victory, grade, best time saved and sent, Next level.
+	[Fact] // Job 16: the HQ falls and shows the flag, which returns when it falls and stays for the enemy after its own team's jeep touches it; the jeep takes it home: victory, grade, best time saved and sent, Next level.
 	public void FlagCarriedHomeWins()
 	{
 		Play();
@@ -33,6 +33,10 @@ public class ObjectiveTests : SceneTest
 		Until(() => flag.transform.position.x > 0, 4);
 		Assert.True((flag.transform.position - start).magnitude < 0.01f);
 		Assert.Contains("Enemy flag returned.", Texts());
+		GameObject own = (GameObject)Object.Instantiate(PrefabFactory.Instance.playerPrefabs[0], start + Vector3.right, Quaternion.identity);
+		own.GetComponent<Player>().team = 2;
+		Run("wait 0.5");
+		Object.Destroy(own);
 		Transform jeep = Enter("Jeep");
 		jeep.position = h + new Vector3(-15, 0, 0);
 		jeep.rotation = Quaternion.Euler(0, 90, 0);

@@ -20,7 +20,7 @@ public class VehicleTests : SceneTest
 		return g;
 	}
 
-	[Fact] // Job 7: the trooper aims at the mouse and shoots an enemy dead, dies and respawns with Space, walks into the jeep and boards it with E.
+	[Fact] // Job 7: the trooper aims at the mouse and shoots an enemy dead, dies and respawns with Space, walks into the jeep and boards it with E (a friendly soldier at the tank stays out).
 	public void OnFoot()
 	{
 		Play();
@@ -43,7 +43,10 @@ public class VehicleTests : SceneTest
 
 		Assert.Contains("Press E to enter vehicle.", Run("axis Horizontal 1", "wait 0.8", "axis Horizontal 0", "wait 0.3", "screen"));
 		Assert.Equal(new Vector3(255, 80), Flat(Me().transform.position));
-		Run("press EnterVehicle", "wait 0.1");
+		GameObject friend = Enemy(G("Tank").transform.position + Vector3.right * 1.5f);
+		friend.GetComponent<Player>().team = 1;
+		Run("wait 0.1", "press EnterVehicle", "wait 0.1");
+		Assert.True(friend);
 		Assert.False(Me());
 		Assert.Equal(One<Jeep>().transform, Active);
 		Assert.Equal("Jeep", Hud("vehicleName"));
@@ -178,14 +181,16 @@ public class VehicleTests : SceneTest
 		Assert.True(int.Parse(Hud("healthText")) > 70);
 	}
 
-	[Fact] // Job 10: the tank drives, its turret turns to the mouse point, and its shell's explosion kills within its radius only.
+	[Fact] // Job 10: the tank drives (its odometer counts the path at 60 frames a second), its turret turns to the mouse point, and its shell's explosion kills within its radius only.
 	public void Tank()
 	{
 		Play();
 		Tank k = Enter("Tank").GetComponent<Tank>();
 		Transform t = k.transform;
+		Vector3 start = t.position;
 		Run("axis Vertical 1", "wait 2", "axis Vertical 0", "wait 1");
 		Assert.True(t.position.z > 105);
+		Assert.InRange(k.GetComponent<TankDrive>().TotalDistance / (t.position - start).magnitude, 0.95f, 1.05f);
 		Run("mouse 200 300", "wait 1");
 		Vector3 p = PlayerData.Instance.mousePosTransform.position;
 		Assert.True(Yaw(k.turretRotate.forward, p - k.turretRotate.position) < 3);

@@ -48,8 +48,12 @@ namespace UnityEngine
 		{
 			MethodInfo m = info.Find(methodName);
 			if (m == null) { Debug.LogError("Coroutine '" + methodName + "' couldn't be started!"); return null; }
-			return StartCoroutine((IEnumerator)Engine.Call(this, m, null));
+			Coroutine c = StartCoroutine((IEnumerator)Engine.Call(this, m, null));
+			if (c != null) c.method = methodName;
+			return c;
 		}
+		// Stops the coroutines of this behaviour that StartCoroutine(methodName) started.
+		public void StopCoroutine(string methodName) { Engine.Stop(this, methodName); }
 
 		public static void print(object message) { Debug.Log(message); }
 	}

@@ -21,5 +21,6 @@ namespace UnityEngine
 		internal int frame;
 		internal float until;
 		internal bool done;
+		internal string method;
 	}
 }

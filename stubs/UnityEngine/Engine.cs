@@ -199,6 +199,10 @@ namespace UnityEngine
 			if (!c.done) routines.Add(c);
 			return c;
 		}
+		internal static void Stop(MonoBehaviour mb, string method)
+		{
+			foreach (Coroutine c in routines) if (c.owner == mb && c.method == method) c.done = true;
+		}
 		static void Step(Coroutine c)
 		{
 			if (c.owner.dead) { c.done = true; return; }
