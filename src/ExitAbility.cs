@@ -35,13 +35,14 @@ public class ExitAbility : MonoBehaviour {
 	{
 		if(activated && InputManager.GetButtonDown(InputManager.ButtonAction.EnterVehicle))
 		{
-			// A zero offset means unset; it then becomes two units to the side, and the player
-			// spawns at position minus that offset.
-			if(getOutPosition == Vector3.zero) // Default
+			// A zero offset means unset; it then is two units to the side as the vehicle now
+			// stands, and the player spawns at position minus that offset.
+			Vector3 offset = getOutPosition;
+			if(offset == Vector3.zero) // Default
 			{
-				getOutPosition = transform.right.normalized * 2.0f;
+				offset = transform.right.normalized * 2.0f;
 			}
-			GameObject newPlayer = (GameObject)Instantiate(PrefabFactory.Instance.playerPrefabs[5], transform.position - getOutPosition, Quaternion.identity);
+			GameObject newPlayer = (GameObject)Instantiate(PrefabFactory.Instance.playerPrefabs[5], transform.position - offset, Quaternion.identity);
 			// Sends Deactivate to every component on this object, including this one, so a second
 			// press does nothing.
 			gameObject.SendMessage("Deactivate");

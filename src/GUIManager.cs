@@ -1095,10 +1095,9 @@ public class GUIManager : MonoBehaviour{
 		if (mode == Mode.InGame && !PlayerData.Instance.gamePaused){
 			//sneak up on score
 			if (displayScore != PlayerData.Instance.score){
-				// Lerp by deltaTime moves the shown score a small fraction of the gap each frame.
-				// Casting to int truncates, so small gaps can stall: at 60 fps a gap of 50 moves
-				// under 1 per frame and the value stops short of the target.
-				displayScore = (int)Mathf.Lerp(displayScore, PlayerData.Instance.score, Time.deltaTime);
+				// Moves the shown score deltaTime of the gap each frame, and at least 1, so the
+				// whole number shown always reaches the target.
+				displayScore = (int)Mathf.MoveTowards(displayScore, PlayerData.Instance.score, Mathf.Max(1, Mathf.Abs(PlayerData.Instance.score - displayScore) * Time.deltaTime));
 				scoreText.text = PadNum(displayScore);
 			}
 			

@@ -613,7 +613,7 @@ public class GameManager : MonoBehaviour {
 			    for(int y = 0; y < terrainResolution; y++) {
 					// Point filtering picks the nearest source pixel. thisY is the start of the
 					// source row in the flat pixel array.
-					int thisY = Mathf.FloorToInt(dy * y * heightmapImageWidth);
+					int thisY = Mathf.FloorToInt(dy * y) * heightmapImageWidth;
 					int yx = y * terrainResolution;
 					for(int x = 0; x < terrainResolution; x++) {						
 						scaledHeights[yx + x] = heightmapPixels[Mathf.FloorToInt(thisY + dx * x)];

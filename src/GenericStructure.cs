@@ -45,8 +45,8 @@ public class GenericStructure : MonoBehaviour {
 				RaycastHit h;
 				// This casts down from 10 above over 20 units on layer 9 only. The 0.08 lift keeps
 				// the scorch from z-fighting with the ground.
-				Physics.Raycast (transform.position+Vector3.up*10, Vector3.down, out h, 20, 1<<9);
-				Instantiate(scorch, h.point+Vector3.up*0.08f, transform.rotation);
+				if(Physics.Raycast (transform.position+Vector3.up*10, Vector3.down, out h, 20, 1<<9))
+					Instantiate(scorch, h.point+Vector3.up*0.08f, transform.rotation);
 			}
 			
 			// Get rid of this brick.

@@ -177,17 +177,22 @@ public class Grabber : MonoBehaviour {
 		
 		StartCoroutine(SwitchToLoopClip());
 		state = State.TakingOff;
+		engineIncrement = 0;
 		inHeliport = false;
 		rigidbody.isKinematic = false;
 	}
 	
 	IEnumerator	SwitchToLoopClip()
 	{
-		// The wait should match the take-off clip length so the flight loop follows it.
+		// The wait should match the take-off clip length so the flight loop follows it; a landing
+		// since then keeps its own clip.
 		yield return new WaitForSeconds(11.2f);
-		audio.clip = lifterFly;
-		audio.loop = true;
-		audio.Play();
+		if(audio.clip == lifterTakeOff)
+		{
+			audio.clip = lifterFly;
+			audio.loop = true;
+			audio.Play();
+		}
 	}
 	
 	public void Hit(float damage)
@@ -443,7 +448,8 @@ public class Grabber : MonoBehaviour {
 				RaycastHit hit;
 				// Layer mask 256 limits the spherecast to vehicles that can be grabbed.
 				Physics.SphereCast(transform.position, 1, -Vector3.up, out hit, 50, 256);
-				if(hit.collider == null)
+				// Nothing below, or another object than the target: the target's colour goes back.
+				if(hit.collider == null || potentialTarget != null && hit.collider.gameObject != potentialTarget)
 				{
 					if(potentialTarget !=  null)
 					{

@@ -9,6 +9,8 @@ public class Grenade : MonoBehaviour
 	public float explosionForce;
 	public float explosionRadius;
 	
+	bool exploded;
+	
 	// Use this for initialization
 	void Start ()
 	{
@@ -24,6 +26,11 @@ public class Grenade : MonoBehaviour
 	/// </summary>
 	void OnCollisionEnter(Collision collision)
 	{
+		// Two contacts in one step would explode twice, since the destroys below wait for the
+		// end of the frame.
+		if (exploded)
+			return;
+		exploded = true;
 		Renderer[] rends = GetComponentsInChildren<Renderer>();
 		foreach (Renderer rend in rends)
 		{

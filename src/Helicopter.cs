@@ -183,6 +183,9 @@ public class Helicopter : MonoBehaviour {
 		// stop being kinematic. We want physics maaan
 		rigidbody.isKinematic = false;
 		
+		// the engine spins up from rest again
+		propSpeedIncrement = 0;
+		
 		// clear up previous controlls
 		steer = 0;
 		accel = 0;
@@ -347,9 +350,8 @@ public class Helicopter : MonoBehaviour {
 			if(state == State.TakingOff){
 				// accelerate engine
 				propSpeed += Time.deltaTime * propSpeedIncrement;
-				// The increment itself grows each frame, so the prop spins up ever faster; since
-				// it is never reset here, a later take-off starts from the increment the previous
-				// one ended with.
+				// The increment itself grows each frame, so the prop spins up ever faster; TakeOff
+				// resets it, so every take-off follows the same ramp.
 				propSpeedIncrement += Time.deltaTime;
 				
 				// update propeller blur material intensity with regards to vehicle's speed
@@ -398,8 +400,10 @@ public class Helicopter : MonoBehaviour {
 			// while we are grounded
 			if(state == State.Landed){
 				// slowly regain health
-				if(health < maxHealth)
-					health += healthRegain * Time.deltaTime;
+				if(health < maxHealth){
+					health = Mathf.Min(health + healthRegain * Time.deltaTime, maxHealth);
+					GUIManager.Instance.ChangeHealth(health / maxHealth);
+				}
 				
 				// slowly regain ammo count
 				rearmingTimer += Time.deltaTime;
@@ -515,7 +519,8 @@ public class Helicopter : MonoBehaviour {
 					StopFiring();
 				}
 				
-				if(InputManager.GetButtonDown(InputManager.ButtonAction.Special))
+				// the press that starts a landing does not also switch weapons
+				if(state == State.InAir && InputManager.GetButtonDown(InputManager.ButtonAction.Special))
 				{
 					// stop firing if the user switches weapons between shots
 					if(firing) StopFiring();

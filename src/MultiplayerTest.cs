@@ -25,8 +25,8 @@ public class MultiplayerTest : MonoBehaviour {
 		
 		// Authenticate as guest
 		try {
-		    // Connection errors arrive through the error callback, which here does nothing; the
-		    // catch only sees exceptions thrown synchronously by Connect.
+		    // Connection errors arrive through the error callback, which logs them; the catch only
+		    // sees exceptions thrown synchronously by Connect.
 		    PlayerIO.Connect ( 
 		        "YOUR_GAME_ID",						//Game id
 		        "Public",												//connection id, use any value for this.                    
@@ -42,6 +42,7 @@ public class MultiplayerTest : MonoBehaviour {
 		            StartCoroutine(PollRoomList());
 		        },                      
 		        delegate(PlayerIOError error) { 							//callback when connection failed
+		            OnError(error);
 		        }                      
 		    );
 		} catch (Exception e){

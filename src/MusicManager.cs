@@ -16,9 +16,9 @@ public class MusicManager : MonoBehaviour {
 	
 	public void PlayMusic(Music music) {
 		
-		// Menu music restarts only if another clip is loaded, so calling this again does not
-		// restart the menu loop.
-		if (music == Music.Menu && audio.clip != menuLoop) {
+		// Menu music restarts only if another clip is loaded or it was stopped, so calling this
+		// again does not restart a playing menu loop.
+		if (music == Music.Menu && (audio.clip != menuLoop || !audio.isPlaying)) {
 			audio.clip = menuLoop;
 			audio.Play();
 		}

@@ -17,6 +17,6 @@ public class SatelliteTarget : MonoBehaviour {
     {
         Gizmos.matrix = transform.localToWorldMatrix;
         Gizmos.color = new Color(1f, 1f, 0f);
-        Gizmos.DrawFrustum(transform.position, 60f, 100f, 10f, 1f);
+        Gizmos.DrawFrustum(Vector3.zero, 60f, 100f, 10f, 1f);
     }
 }

@@ -47,10 +47,11 @@ public class TimeOfDayManager : MonoBehaviour {
 	public void SwitchTimeOfDay(Type newType, bool initialize) {
 		if (currentType != newType || initialize) {
 			
-			currentType = newType;
+			// The field follows, so Update does not switch straight back.
+			type = currentType = newType;
 			
 			//lighting
-			int typeInt = (int)type;
+			int typeInt = (int)currentType;
 			
 			transform.eulerAngles = sunAngles[typeInt];		
 			light.color = sunColors[typeInt];

@@ -72,8 +72,9 @@ public class TransparentObjects : MonoBehaviour {
 			temp.Value.currentAlpha = Mathf.Clamp(temp.Value.currentAlpha+Time.deltaTime*2*(temp.Value.isTransparent?-1:1), 0.2f, 1);
 			
 			if(temp.Value.currentAlpha >= 1 && temp.Value.isTransparent == false) {
-				// Once fully opaque, the original shared material is put back and the entry is
-				// queued for removal.
+				// Once fully opaque, the faded copy goes, the original shared material is put back
+				// and the entry is queued for removal.
+				Destroy(temp.Key.material);
 				temp.Key.sharedMaterial = temp.Value.oldMaterial;
 				removeList.Add(temp.Key);
 			} else {

@@ -174,7 +174,7 @@ public class VehicleTests : SceneTest
 		Assert.Contains("Press SPACE to land.", Run("wait 4.5", "screen"));
 		Run("press Special", "wait 8");
 		Assert.Equal(GameObject.Find("LandingSpot").transform.position, t.position);
-		Assert.Equal(100, Ammo);
+		Assert.Equal(h.rocketCount, Ammo);
 		Run("press EnterVehicle", "wait 0.1");
 		Assert.True(Me());
 		Enter("Helicopter");
